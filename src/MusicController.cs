@@ -1,0 +1,139 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Walks a level's notes with two cursors: index over listNotes and index2 over listNotesPlay.
+/// </summary>
+public class MusicController
+{
+
+	public GameController gameController;
+
+	public LevelData levelData;
+
+	public int index;
+
+	public int index2;
+
+	public MusicController (string name, GameController gameController)
+	{
+		this.gameController = gameController;
+		levelData = new LevelData (name);
+		index = 0;
+	}
+
+	public void resetData ()
+	{
+		resetListNotes ();
+		resetListNotesPlay ();
+	}
+
+	public void resetListNotes ()
+	{
+		index = 0;
+	}
+
+	public void resetListNotesPlay ()
+	{
+		index2 = 0;
+        foreach (ArrayList listNote in levelData.listNotesPlay) {
+            foreach (MusicNoteData data in listNote) {
+				data.reset ();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Rewinds index2 so sequences starting at or after time can spawn again. Scans backward from
+	/// the last spawned one; each sequence's first note decides its start time.
+	/// </summary>
+	public void resetListNotesPlayAfterTime (float time)
+	{
+		// When every sequence has spawned, index2 equals Count and would be out of range, so start
+		// from the last one.
+		int index = index2 == levelData.listNotesPlay.Count ? index2 - 1 : index2;
+		for (int i = index; i >= 0; i--) {
+			ArrayList notes = (ArrayList)levelData.listNotesPlay [i];
+			MusicNoteData data = (MusicNoteData)notes [0];
+			if (data.startTime >= time) {
+				data.isGenerate = false;
+
+			} else {
+				index2 = i + 1;
+				return;
+			}
+		}
+
+		// Every sequence starts at or after time, so replay from the beginning.
+		index2 = 0;
+	}
+
+    /// <summary>
+    /// Casts listNotes entries to Hashtable, but LevelData fills them with floats.
+    /// </summary>
+    public Hashtable getNextNotes ()
+	{
+		if (index >= levelData.listNotes.Count) {
+			index = 0;
+		}
+
+        Hashtable data = (Hashtable)levelData.listNotes [index];
+		index++;
+
+		return data;
+	}
+
+	public float getNextNotesLength ()
+	{
+		// Wraps to the start, so lengths repeat once the list runs out.
+		if (index >= levelData.listNotes.Count) {
+			index = 0;
+		}
+
+		float length = (float)levelData.listNotes [index];
+		index++;
+
+		return length;
+	}
+
+    /// <summary>
+    /// Returns at most one sequence per call and only once its start time is reached; null means
+    /// nothing is due yet.
+    /// </summary>
+    public ArrayList getNextNotes (float currentTime)
+	{
+		if (index2 < levelData.listNotesPlay.Count) {
+            ArrayList notePlays = (ArrayList)levelData.listNotesPlay [index2];
+			MusicNoteData data = (MusicNoteData)notePlays [0];
+			if (!data.isGenerate && currentTime >= data.startTime) {
+				data.isGenerate = true;
+				index2++;
+
+				return notePlays;
+			}
+		}
+
+		return null;
+	}
+
+    /// <summary>
+    /// First non-extra note across all sequences, or null if every note is extra.
+    /// </summary>
+    public MusicNoteData getFirstNotePlay ()
+    {
+        for (int i = 0; i < levelData.listNotesPlay.Count; i ++)
+        {
+            ArrayList listSequenceNote = (ArrayList)levelData.listNotesPlay[i];
+
+            for (int j = 0; j < listSequenceNote.Count; j ++)
+            {
+                MusicNoteData data = (MusicNoteData) listSequenceNote[j];
+
+                if (!data.isExtra)
+                    return data;
+            }
+        }
+
+        return null;
+    }
+}
