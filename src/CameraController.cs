@@ -11,8 +11,8 @@ public class CameraController : MonoBehaviour {
     Vector3 lastDeltaMiniX = Vector3.zero;
     Vector3 lastCharPos = Vector3.zero;
     /// <summary>
-    /// Start replaces this with half the visible width minus 1. Example: orthographicSize 5 and
-    /// aspect 1.6 give 8 - 1 = 7. Because it is static, the new value outlives this instance.
+    /// Start sets this to half the visible width minus 1. Example: orthographicSize 5 and
+    /// aspect 1.6 give 8 - 1 = 7. It is static, so each Start computes it afresh.
     /// </summary>
     static float DIS_X_OFFSET = 1f;
     static float DIS_Y_OFFSET;
@@ -24,7 +24,7 @@ public class CameraController : MonoBehaviour {
         camOffset = this.transform.localPosition - character.localPosition;
         camOffset2D = camOffset;
         camOffset2D.Set(camOffset.x, 0, camOffset.z);
-        DIS_X_OFFSET = (Camera.main.orthographicSize * Camera.main.aspect) - DIS_X_OFFSET;
+        DIS_X_OFFSET = (Camera.main.orthographicSize * Camera.main.aspect) - 1f;
 
         Vector3 camOffset2D_Ro= Quaternion.AngleAxis(-45, Vector3.up) * camOffset2D;
         Vector3 charOffset2D_Ro = character.localPosition - this.transform.localPosition;

@@ -396,11 +396,11 @@ public class GameController : MonoBehaviour
                         // so the marker goes on the wall beside it instead.
                         if (baseBox.transform.localScale.z < 1f)
                         {
-                            generateStarProgress(baseBox);
+                            generateStarProgress(boxWall);
                         }
                         else
                         {
-                            generateStarProgress(boxWall);
+                            generateStarProgress(baseBox);
                         }
                     }
                 }

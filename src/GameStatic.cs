@@ -83,16 +83,16 @@ public class GameStatic : MonoBehaviour
 			if (currentScreen == GAME_SCREEN.GAME_SCREEN) {
 				// Escape in a game only acts on game over: it first closes the revival dialog,
 				// then leaves the result screen.
-				if (gameController.gameState == GameController.GAME_STATE.GAME_OVER) {
-					if (mainUI.gameResult.isShowRevivalDialog ()) {
-						mainUI.gameResult.hideRevivalDialog ();
-						mainUI.gameResult.showGameResult ();
-					} else if (mainUI.gameResult.isShowGameResult ()) {
+				if (getGameController ().gameState == GameController.GAME_STATE.GAME_OVER) {
+					if (getMainUI ().gameResult.isShowRevivalDialog ()) {
+						getMainUI ().gameResult.hideRevivalDialog ();
+						getMainUI ().gameResult.showGameResult ();
+					} else if (getMainUI ().gameResult.isShowGameResult ()) {
 						LoadingScene.loadingScreen.loadMain ();
 					}
 				}
 			}else if(currentScreen == GAME_SCREEN.MAIN_MENU_SCREEN){
-				mainUI.quitGame ();
+				getMainUI ().quitGame ();
 			}
 		}
 
