@@ -66,8 +66,13 @@ public static class Commands
 	static void click (string objectName, string methodName, string arg)
 	{
 		GameObject target = GameObject.Find (objectName);
+		// A scene's button may also target a hidden object (the ball store opens itself).
+		foreach (GameObject hidden in EngineHost.AllObjects ()) {
+			if (target == null && hidden.name == objectName)
+				target = hidden;
+		}
 		if (target == null) {
-			EngineHost.Print ("click: no active object named " + objectName);
+			EngineHost.Print ("click: no object named " + objectName);
 			return;
 		}
 		// Behaviour rather than MonoBehaviour: the stand-in's UI parts (Scrollbar, Slider) are
