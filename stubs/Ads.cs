@@ -2,12 +2,12 @@
 using System;
 using UnityEngine;
 
-/// <summary>One instance lives across scenes; a later copy destroys itself.</summary>
+// One instance lives across scenes; a later copy destroys itself.
 public class AdsManager : MonoBehaviour
 {
     public static AdsManager ins;
 
-    /// <summary>Only tests turn this on: then no rewarded ad is available.</summary>
+    // Only tests turn this on: then no rewarded ad is available.
     public bool failRewardedAds;
 
     void Awake()
@@ -26,11 +26,11 @@ public class AdsManager : MonoBehaviour
         if (failRewardedAds)
         {
             EngineHost.Print("ad: no rewarded ad");
-            if (onFailed != null) onFailed();
+            onFailed?.Invoke();
             return;
         }
         EngineHost.Print("ad: rewarded ad played");
-        if (onRewarded != null) onRewarded();
+        onRewarded?.Invoke();
     }
 
     public void RemoveAdsSuccess()
@@ -39,7 +39,6 @@ public class AdsManager : MonoBehaviour
     }
 }
 
-/// <summary>The game's own ads popup.</summary>
 public class AdsModule : MonoBehaviour
 {
     public void loadAds()

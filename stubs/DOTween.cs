@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    /// <summary>Something that plays over frames: a Tweener (one value), a Sequence, or a delayed call.</summary>
+    // Plays over frames: a Tweener (one value), a Sequence, or a delayed call.
     public abstract class Tween
     {
         internal object id;
@@ -18,7 +18,7 @@ namespace DG.Tweening
         internal int loopsDone;
         internal bool killed;
 
-        /// <summary>Plays dt seconds (all loops). Returns the time left over once finished (after OnComplete), or -1 while it still runs.</summary>
+        // Plays dt seconds (all loops): the time left over once finished (after OnComplete), or -1.
         internal float Run(float dt)
         {
             while (true)
@@ -28,7 +28,7 @@ namespace DG.Tweening
                 loopsDone++;
                 if (loops >= 0 && loopsDone >= loops)
                 {
-                    if (onComplete != null) onComplete();
+                    onComplete?.Invoke();
                     return left;
                 }
                 Rewind();
@@ -37,36 +37,15 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Plays the current loop; returns the time left over once this loop is done, or -1.</summary>
-        internal abstract float Step(float dt);
+        internal abstract float Step(float dt);   // the current loop only
         internal abstract void Rewind();
-        internal abstract void JumpToEnd();
 
-        internal virtual bool Matches(object targetOrId)
-        {
-            return Equals(id, targetOrId) || ((object)target != null && ReferenceEquals(target, targetOrId));
-        }
+        internal virtual bool Matches(object targetOrId) =>
+            Equals(id, targetOrId) || ((object)target != null && ReferenceEquals(target, targetOrId));
 
-        /// <summary>Unity's null rule: a destroyed target compares equal to null.</summary>
-        internal bool TargetGone()
-        {
-            return (object)target != null && target == null;
-        }
-
-        /// <summary>Stops the tween; with complete it first jumps to the end and calls OnComplete.</summary>
-        internal void Kill(bool complete)
-        {
-            if (killed) return;
-            killed = true;
-            if (complete)
-            {
-                JumpToEnd();
-                if (onComplete != null) onComplete();
-            }
-        }
+        internal bool TargetGone() => (object)target != null && target == null;
     }
 
-    /// <summary>Moves one value from where it is when it starts to its end value.</summary>
     public class Tweener : Tween
     {
         readonly float duration;
@@ -96,22 +75,10 @@ namespace DG.Tweening
             return left;
         }
 
-        /// <summary>Back to the start of the loop: the next step sets the value from the start value again.</summary>
-        internal override void Rewind()
-        {
-            elapsed = 0;
-        }
-
-        internal override void JumpToEnd()
-        {
-            if (TargetGone()) return;
-            if (apply == null) apply = begin();
-            elapsed = duration;
-            apply(1f);
-        }
+        internal override void Rewind() => elapsed = 0;
     }
 
-    /// <summary>Tweens, intervals and callbacks played one after another.</summary>
+    // Tweens, intervals and callbacks played one after another.
     public class Sequence : Tween
     {
         readonly List<object> parts = new List<object>();   // Tween, float (interval) or TweenCallback
@@ -120,26 +87,17 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t)
         {
-            DOTween.Detach(t);
-            parts.Add(t);
-            return this;
+            DOTween.running.Remove(t);   // played by the sequence only
+            return Insert(parts.Count, t);
         }
 
-        public Sequence AppendInterval(float interval)
-        {
-            parts.Add(interval);
-            return this;
-        }
+        public Sequence AppendInterval(float interval) => Insert(parts.Count, interval);
+        public Sequence AppendCallback(TweenCallback callback) => Insert(parts.Count, callback);
+        public Sequence PrependInterval(float interval) => Insert(0, interval);
 
-        public Sequence AppendCallback(TweenCallback callback)
+        Sequence Insert(int at, object part)
         {
-            parts.Add(callback);
-            return this;
-        }
-
-        public Sequence PrependInterval(float interval)
-        {
-            parts.Insert(0, interval);
+            parts.Insert(at, part);
             return this;
         }
 
@@ -193,20 +151,6 @@ namespace DG.Tweening
             }
         }
 
-        internal override void JumpToEnd()
-        {
-            while (index < parts.Count)
-            {
-                object part = parts[index++];
-                if (part is TweenCallback callback) callback();
-                else if (part is Tween t && !t.TargetGone())
-                {
-                    t.JumpToEnd();
-                    if (t.onComplete != null) t.onComplete();
-                }
-            }
-        }
-
         internal override bool Matches(object targetOrId)
         {
             if (base.Matches(targetOrId)) return true;
@@ -220,24 +164,23 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        static readonly List<Tween> running = new List<Tween>();
+        internal static readonly List<Tween> running = new List<Tween>();
         static bool hooked;
 
-        public static Sequence Sequence()
-        {
-            return Add(new Sequence());
-        }
+        public static Sequence Sequence() => Add(new Sequence());
 
-        /// <summary>Kills every tween whose id or target is targetOrId (a sequence also when one of its tweens drives it).</summary>
+        // Kills every tween whose id or target is targetOrId (a sequence also when one of its tweens drives it).
+        // complete (jump to the end) is not supported: the scripts never ask for it.
         public static int Kill(object targetOrId, bool complete = false)
         {
+            if (complete) throw new NotSupportedException("Kill with complete");
             if (targetOrId == null) return 0;
             int count = 0;
             foreach (Tween t in running.ToArray())
             {
                 if (!t.killed && t.Matches(targetOrId))
                 {
-                    t.Kill(complete);
+                    t.killed = true;
                     count++;
                 }
             }
@@ -257,52 +200,28 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>A new tween over duration; begin is called when it starts and gives the setter for progress 0..1.</summary>
-        internal static Tweener To(UnityEngine.Object target, float duration, Func<Action<float>> begin)
-        {
-            return Add(new Tweener(target, duration, begin));
-        }
-
-        /// <summary>A tween put into a sequence is played by the sequence only.</summary>
-        internal static void Detach(Tween t)
-        {
-            running.Remove(t);
-        }
+        internal static Tweener To(UnityEngine.Object target, float duration, Func<Action<float>> begin) =>
+            Add(new Tweener(target, duration, begin));
 
         static void Tick(float deltaTime)
         {
             foreach (Tween t in running.ToArray())
             {
-                if (t.killed) continue;
-                if (t.TargetGone())
-                {
-                    t.killed = true;
-                    continue;
-                }
-                if (t.Run(deltaTime) >= 0) t.killed = true;
+                if (!t.killed && (t.TargetGone() || t.Run(deltaTime) >= 0)) t.killed = true;
             }
             running.RemoveAll(t => t.killed);
         }
 
-        internal static float Lerp(float from, float to, float k)
-        {
-            return k >= 1f ? to : from + (to - from) * k;
-        }
+        internal static float Lerp(float from, float to, float k) => k >= 1f ? to : from + (to - from) * k;
 
-        internal static Vector3 Lerp(Vector3 from, Vector3 to, float k)
-        {
-            return new Vector3(Lerp(from.x, to.x, k), Lerp(from.y, to.y, k), Lerp(from.z, to.z, k));
-        }
+        internal static Vector3 Lerp(Vector3 from, Vector3 to, float k) =>
+            new Vector3(Lerp(from.x, to.x, k), Lerp(from.y, to.y, k), Lerp(from.z, to.z, k));
     }
 
     public static class DOVirtual
     {
-        public static Tween DelayedCall(float delay, TweenCallback callback)
-        {
-            Tweener t = DOTween.To(null, delay, () => k => { });
-            t.onComplete = callback;
-            return t;
-        }
+        public static Tween DelayedCall(float delay, TweenCallback callback) =>
+            DOTween.To(null, delay, () => k => { }).OnComplete(callback);
     }
 
     public static class TweenSettingsExtensions
@@ -319,7 +238,7 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Plays the tween loops times in all (-1: forever), each loop from its start again.</summary>
+        // loops in all (-1: forever), each from its start again.
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             t.loops = loops;
@@ -329,31 +248,26 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMoveY(this Transform transform, float endValue, float duration)
+        // Moves x (or y) only; the other axes stay free to change.
+        static Tweener LocalMoveAxis(Transform transform, bool x, float endValue, float duration)
         {
             return DOTween.To(transform, duration, () =>
             {
-                float from = transform.localPosition.y;
+                float from = x ? transform.localPosition.x : transform.localPosition.y;
                 return k =>
                 {
                     Vector3 p = transform.localPosition;
-                    transform.localPosition = new Vector3(p.x, DOTween.Lerp(from, endValue, k), p.z);
+                    float v = DOTween.Lerp(from, endValue, k);
+                    transform.localPosition = x ? new Vector3(v, p.y, p.z) : new Vector3(p.x, v, p.z);
                 };
             });
         }
 
-        public static Tweener DOLocalMoveX(this Transform transform, float endValue, float duration)
-        {
-            return DOTween.To(transform, duration, () =>
-            {
-                float from = transform.localPosition.x;
-                return k =>
-                {
-                    Vector3 p = transform.localPosition;
-                    transform.localPosition = new Vector3(DOTween.Lerp(from, endValue, k), p.y, p.z);
-                };
-            });
-        }
+        public static Tweener DOLocalMoveY(this Transform transform, float endValue, float duration) =>
+            LocalMoveAxis(transform, false, endValue, duration);
+
+        public static Tweener DOLocalMoveX(this Transform transform, float endValue, float duration) =>
+            LocalMoveAxis(transform, true, endValue, duration);
 
         public static Tweener DOLocalMove(this Transform transform, Vector3 endValue, float duration)
         {
@@ -364,10 +278,8 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOScale(this Transform transform, float endValue, float duration)
-        {
-            return transform.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
+        public static Tweener DOScale(this Transform transform, float endValue, float duration) =>
+            transform.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         public static Tweener DOScale(this Transform transform, Vector3 endValue, float duration)
         {
@@ -378,11 +290,7 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>
-        /// Swings the local rotation around where it starts, vibrato swings over the duration, up to
-        /// strength degrees per axis (shrinking to nothing when fadeOut); ends on the start rotation.
-        /// randomness (degrees) tilts each swing's direction by a random amount.
-        /// </summary>
+        // vibrato swings of up to strength degrees, each tilted up to randomness degrees; ends where it began.
         public static Tweener DOShakeRotation(this Transform transform, float duration, Vector3 strength, int vibrato, float randomness, bool fadeOut)
         {
             return DOTween.To(transform, duration, () =>
@@ -410,10 +318,7 @@ namespace DG.Tweening
             });
         }
 
-        public static int DOKill(this Transform transform, bool complete = false)
-        {
-            return DOTween.Kill(transform, complete);
-        }
+        public static int DOKill(this Transform transform) => DOTween.Kill(transform);
 
         public static Tweener DOColor(this Image image, Color endValue, float duration)
         {

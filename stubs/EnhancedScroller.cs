@@ -14,22 +14,18 @@ namespace EnhancedUI.EnhancedScroller
         EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex);
     }
 
-    /// <summary>Base of a row's view; the scroller keeps copies of the prefab and reuses them.</summary>
+    // Base of a row's view; the scroller keeps copies of the prefab and reuses them.
     public class EnhancedScrollerCellView : MonoBehaviour
     {
         public int dataIndex;
         internal EnhancedScrollerCellView prefab;   // the prefab this copy was made from
     }
 
-    /// <summary>
-    /// Rows are laid out top to bottom; the scroll position is the distance from the top of the
-    /// list to the top of the view (viewportSize high). Only rows in view have an active cell,
-    /// named "Cell_&lt;dataIndex&gt;", a child of this object. The position follows the ScrollRect on
-    /// this object (verticalNormalizedPosition 1 = top, 0 = bottom) both ways.
-    /// </summary>
+    // Rows top to bottom; the scroll position is from the list's top to the view's (viewportSize high).
+    // Rows in view have an active child cell "Cell_<dataIndex>". Synced both ways with the ScrollRect here.
     public class EnhancedScroller : MonoBehaviour
     {
-        public enum TweenType { immediate, linear, easeInOutQuad }
+        public enum TweenType { immediate, easeInOutQuad }
 
         public float viewportSize = 1600;
 
@@ -43,10 +39,7 @@ namespace EnhancedUI.EnhancedScroller
         readonly Dictionary<int, EnhancedScrollerCellView> activeCells = new Dictionary<int, EnhancedScrollerCellView>();
         readonly List<EnhancedScrollerCellView> recycledCells = new List<EnhancedScrollerCellView>();
 
-        void Awake()
-        {
-            GetScrollRect();
-        }
+        void Awake() => GetScrollRect();
 
         public ScrollRect GetScrollRect()
         {
@@ -68,7 +61,7 @@ namespace EnhancedUI.EnhancedScroller
             }
         }
 
-        /// <summary>Asks the delegate for the rows again, recycles every cell, stops a jump and shows the top of the list.</summary>
+        // Asks the delegate for the rows again, recycles every cell, stops a jump and shows the top.
         public void ReloadData()
         {
             int count = Delegate == null ? 0 : Delegate.GetNumberOfCells(this);
@@ -86,7 +79,7 @@ namespace EnhancedUI.EnhancedScroller
             SetScrollPosition(0);
         }
 
-        /// <summary>A copy of the prefab under this object: one recycled from the same prefab if there is one, else a new one.</summary>
+        // A copy of the prefab under this object, recycled if one of it is there.
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab)
         {
             recycledCells.RemoveAll(c => c == null);
@@ -101,7 +94,7 @@ namespace EnhancedUI.EnhancedScroller
             return cell;
         }
 
-        /// <summary>Scrolls so that the row is the first in view (clamped to the scroll range).</summary>
+        // Scrolls so that the row is the first in view (clamped to the scroll range).
         public void JumpToDataIndex(int dataIndex, float scrollerOffset = 0, float cellOffset = 0, bool useSpacing = true,
             TweenType tweenType = TweenType.immediate, float tweenTime = 0, Action jumpComplete = null)
         {
@@ -113,7 +106,7 @@ namespace EnhancedUI.EnhancedScroller
             if (tweenType == TweenType.immediate || tweenTime <= 0)
             {
                 SetScrollPosition(target);
-                if (jumpComplete != null) jumpComplete();
+                jumpComplete?.Invoke();
                 return;
             }
             Tweener tween = DOTween.To(this, tweenTime, () =>
@@ -121,16 +114,13 @@ namespace EnhancedUI.EnhancedScroller
                 float from = scrollPosition;
                 return k =>
                 {
-                    float eased = tweenType == TweenType.easeInOutQuad
-                        ? (k < 0.5f ? 2 * k * k : 1 - (2 - 2 * k) * (2 - 2 * k) / 2)
-                        : k;
+                    float eased = k < 0.5f ? 2 * k * k : 1 - (2 - 2 * k) * (2 - 2 * k) / 2;   // easeInOutQuad
                     SetScrollPosition(DOTween.Lerp(from, target, eased));
                 };
             });
             if (jumpComplete != null) tween.OnComplete(() => jumpComplete());
         }
 
-        /// <summary>The first row in view.</summary>
         public int StartDataIndex
         {
             get
@@ -170,7 +160,7 @@ namespace EnhancedUI.EnhancedScroller
             RefreshCells();
         }
 
-        /// <summary>Recycles the cells of rows that left the view and asks the delegate for rows that came into it.</summary>
+        // Recycles the cells of rows that left the view and asks the delegate for rows that came into it.
         void RefreshCells()
         {
             int first = StartDataIndex;

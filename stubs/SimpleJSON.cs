@@ -18,21 +18,14 @@ namespace SimpleJSON
         }
     }
 
-    /// <summary>
-    /// A JSON value. Reading a key or index that is not there gives a node that compares equal to
-    /// null and reads as empty text, 0 or an empty array.
-    /// </summary>
+    // A JSON value. A key or index that is not there reads as a node equal to null: "", 0 or [].
     public abstract class JSONNode : IEnumerable<JSONNode>
     {
-        public virtual JSONNode this[string key] { get { return new JSONMissing(); } set { } }
-        public virtual JSONNode this[int index] { get { return new JSONMissing(); } set { } }
-        public virtual int Count => 0;
+        public virtual JSONNode this[string key] => new JSONMissing();
         public virtual string Value => string.Empty;
 
         public int AsInt => int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
         public float AsFloat => float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0f;
-        public double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0.0;
-        public bool AsBool => bool.TryParse(Value, out bool v) ? v : !string.IsNullOrEmpty(Value);
         public virtual JSONArray AsArray => this as JSONArray;
 
         public virtual IEnumerator<JSONNode> GetEnumerator() { yield break; }
@@ -77,8 +70,8 @@ namespace SimpleJSON
                     return arr;
                 case JsonValueKind.String: return new JSONData(e.GetString());
                 case JsonValueKind.Number: return new JSONData(e.GetRawText(), JSONData.Kind.Number);
-                case JsonValueKind.True: return new JSONData(true);
-                case JsonValueKind.False: return new JSONData(false);
+                case JsonValueKind.True: return new JSONData("true", JSONData.Kind.Bool);
+                case JsonValueKind.False: return new JSONData("false", JSONData.Kind.Bool);
                 default: return new JSONMissing();
             }
         }
@@ -88,16 +81,8 @@ namespace SimpleJSON
     {
         readonly List<JSONNode> items = new List<JSONNode>();
 
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < items.Count ? items[index] : new JSONMissing(); }
-            set
-            {
-                if (index >= 0 && index < items.Count) items[index] = value;
-                else items.Add(value);
-            }
-        }
-        public override int Count => items.Count;
+        public JSONNode this[int index] => index >= 0 && index < items.Count ? items[index] : new JSONMissing();
+        public int Count => items.Count;
 
         public void Add(JSONNode item) { items.Add(item); }
 
@@ -121,22 +106,10 @@ namespace SimpleJSON
     {
         readonly OrderedDictionary<string, JSONNode> items = new OrderedDictionary<string, JSONNode>();
 
-        public override JSONNode this[string key]
-        {
-            get { return key != null && items.TryGetValue(key, out JSONNode v) ? v : new JSONMissing(); }
-            set { items[key] = value; }
-        }
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < items.Count ? items.GetAt(index).Value : new JSONMissing(); }
-            set { if (index >= 0 && index < items.Count) items.SetAt(index, value); }
-        }
-        public override int Count => items.Count;
+        public override JSONNode this[string key] =>
+            key != null && items.TryGetValue(key, out JSONNode v) ? v : new JSONMissing();
 
-        // Adding a key that is already there replaces its value.
         public void Add(string key, JSONNode item) { items[key] = item; }
-
-        public override IEnumerator<JSONNode> GetEnumerator() => items.Values.GetEnumerator();
 
         internal override void Write(Utf8JsonWriter writer)
         {
@@ -150,7 +123,7 @@ namespace SimpleJSON
         }
     }
 
-    /// <summary>A string, number or true/false, held as its text.</summary>
+    // A string, number or true/false, held as its text.
     public class JSONData : JSONNode
     {
         internal enum Kind { String, Number, Bool }
@@ -160,9 +133,6 @@ namespace SimpleJSON
 
         public JSONData(string value) { data = value; kind = Kind.String; }
         public JSONData(int value) { data = value.ToString(CultureInfo.InvariantCulture); kind = Kind.Number; }
-        public JSONData(float value) { data = value.ToString("R", CultureInfo.InvariantCulture); kind = Kind.Number; }
-        public JSONData(double value) { data = value.ToString("R", CultureInfo.InvariantCulture); kind = Kind.Number; }
-        public JSONData(bool value) { data = value ? "true" : "false"; kind = Kind.Bool; }
         internal JSONData(string text, Kind kind) { data = text; this.kind = kind; }
 
         public override string Value => data;
@@ -177,7 +147,7 @@ namespace SimpleJSON
         }
     }
 
-    /// <summary>What a missing key or index (or a JSON null) reads as.</summary>
+    // What a missing key or index (or a JSON null) reads as.
     internal sealed class JSONMissing : JSONNode
     {
         public override JSONArray AsArray => new JSONArray();

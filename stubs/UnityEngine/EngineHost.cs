@@ -23,8 +23,7 @@ namespace UnityEngine
 
         public static void LoadScene(string name) => SceneLoader.Load(name);
 
-        // One frame: pending scene load, input, Start, Update, coroutines, tweens, physics,
-        // end-of-frame coroutines, then time advances and input is cleared.
+        // Scene load, input, Start, Update, coroutines, tweens, physics, end-of-frame coroutines; then the clock.
         public static void RunFrame()
         {
             Coroutines.inFrame = true;
@@ -55,7 +54,6 @@ namespace UnityEngine
             }
         }
 
-        // Runs frames until that much game time has passed (or the game quits).
         public static void RunSeconds(float seconds)
         {
             double end = Time.now + seconds - 1e-6;
@@ -96,7 +94,7 @@ namespace UnityEngine
                         lines.Add("text " + go.name + ": " + text.text);
                     else if (c is Image image && image.enabled)
                         lines.Add("image " + go.name + (image.fillAmount < 1 ? " fill " + F2(image.fillAmount) : ""));
-                    else if (c is MeshRenderer renderer && renderer.enabled)
+                    else if (c is MeshRenderer)
                     {
                         Vector3 p = go.transform.position;
                         lines.Add("object " + go.name + " (" + F2(p.x) + ", " + F2(p.y) + ", " + F2(p.z) + ")");
@@ -139,7 +137,6 @@ namespace UnityEngine
         public static float deltaTime => EngineHost.FRAME_TIME * timeScale;
         public static float time => (float)now;
         public static float timeSinceLevelLoad => (float)(now - levelLoad);
-        public static int frameCount => frame;
     }
 
     public static class Input

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         internal bool prefabRoot;
         internal bool dying;
-        readonly Transform ownTransform;
 
         public string tag = "Untagged";
 
@@ -21,12 +20,11 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            ownTransform = (Transform)AttachComponent(typeof(Transform));
+            transform = (Transform)AttachComponent(typeof(Transform));
             Lifecycle.roots.Add(this);
         }
 
-        public Transform transform => ownTransform;
-        public GameObject gameObject => this;
+        public Transform transform { get; }
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -34,8 +32,6 @@ namespace UnityEngine
         internal bool IsPrefab => transform.root.gameObject.prefabRoot;
         // Running: a live, active scene object whose scripts get their calls.
         internal bool Running => !destroyed && activeInHierarchy && !IsPrefab;
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -67,13 +63,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T[] GetComponents<T>()
@@ -108,7 +97,7 @@ namespace UnityEngine
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+            go.AddComponent<MeshRenderer>().material = new Material();
             go.AddComponent<BoxCollider>();
             return go;
         }
@@ -127,17 +116,7 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
-        public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -162,7 +141,5 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
-        public void StopAllCoroutines() => Coroutines.StopAll(this);
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        // Every live scene object, depth first in hierarchy order.
+        // Depth first in hierarchy order.
         internal static List<GameObject> SceneObjects()
         {
             var list = new List<GameObject>();
@@ -83,13 +83,16 @@ namespace UnityEngine
         static void Deactivate(GameObject go)
         {
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour mb) Disable(mb);
+            {
+                if (!(c is MonoBehaviour mb)) continue;
+                Coroutines.StopAll(mb);
+                Disable(mb);
+            }
             foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
         }
 
         static void Disable(MonoBehaviour mb)
         {
-            Coroutines.StopAll(mb);
             if (!mb.onEnableCalled) return;
             mb.onEnableCalled = false;
             Call(mb, "OnDisable");
@@ -98,15 +101,8 @@ namespace UnityEngine
         internal static void EnabledChanged(MonoBehaviour mb)
         {
             if (!mb.gameObject.Running) return;
-            if (mb.enabledValue)
-            {
-                if (suspended == 0) AwakeAndEnable(mb);
-            }
-            else if (mb.onEnableCalled)
-            {
-                mb.onEnableCalled = false;
-                Call(mb, "OnDisable");
-            }
+            if (!mb.enabledValue) Disable(mb);
+            else if (suspended == 0) AwakeAndEnable(mb);
         }
 
         // OnDisable for the whole tree, then OnDestroy; then the tree is gone (equals null).
@@ -119,7 +115,7 @@ namespace UnityEngine
                 if (go.Running) Deactivate(go);
                 SendDestroy(go);
             }
-            go.transform.DetachForDestroy();
+            go.transform.Detach();
             MarkDestroyed(go);
         }
 
@@ -141,17 +137,13 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
         }
 
-        internal static void DestroyComponent(Component c, bool callbacks)
+        internal static void DestroyComponent(Component c)
         {
             if (c is MonoBehaviour mb)
             {
                 Coroutines.StopAll(mb);
-                if (callbacks && mb.onEnableCalled)
-                {
-                    mb.onEnableCalled = false;
-                    Call(mb, "OnDisable");
-                }
-                if (callbacks && mb.awoken) Call(mb, "OnDestroy");
+                Disable(mb);
+                if (mb.awoken) Call(mb, "OnDestroy");
             }
             c.gameObject.components.Remove(c);
             c.destroyed = true;
@@ -183,8 +175,7 @@ namespace UnityEngine
             }
         }
 
-        // Calls the script's method of that name (any visibility, also declared in a base class);
-        // a script's exception is printed and the run goes on, as in Unity's console.
+        // The script's method of that name (any visibility or base class); an exception is printed and the run goes on.
         internal static void Call(MonoBehaviour mb, string name, object arg = null)
         {
             MethodInfo m = Find(mb.GetType(), name, arg != null ? arg.GetType() : null);
@@ -240,16 +231,12 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
-        // What it waits for: a frame (yield null), a game time, the end of a frame, another
-        // coroutine or a scene load.
+        // What it waits for: a frame (yield null), a game time or the end of a frame.
         internal int readyFrame;
         internal double readyTime = double.MinValue;
         internal bool endOfFrame;
-        internal Coroutine waitCoroutine;
-        internal AsyncOperation waitOperation;
     }
 
     static class Coroutines
@@ -265,7 +252,7 @@ namespace UnityEngine
                 EngineHost.Print("error: Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             running.Add(co);
             Step(co);
@@ -277,12 +264,6 @@ namespace UnityEngine
             if (co == null) return;
             co.done = true;
             running.Remove(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.ToArray())
-                if (co.owner == (object)owner && co.routine == routine) Stop(co);
         }
 
         internal static void StopAll(MonoBehaviour owner)
@@ -327,16 +308,12 @@ namespace UnityEngine
                 co.readyFrame = Time.frame + (inFrame ? 1 : 0);
                 co.readyTime = double.MinValue;
                 co.endOfFrame = false;
-                co.waitCoroutine = null;
-                co.waitOperation = null;
                 if (y is WaitForSeconds w) co.readyTime = Time.now + w.seconds;
                 else if (y is WaitForEndOfFrame)
                 {
                     co.endOfFrame = true;
                     co.readyFrame = Time.frame + (inEndOfFramePass ? 1 : 0);
                 }
-                else if (y is Coroutine other) { co.waitCoroutine = other; co.readyFrame = Time.frame; }
-                else if (y is AsyncOperation op) co.waitOperation = op;
                 return;
             }
         }
@@ -349,8 +326,6 @@ namespace UnityEngine
                 foreach (Coroutine co in running.ToArray())
                 {
                     if (co.done || co.endOfFrame != endOfFramePass || Time.frame < co.readyFrame) continue;
-                    if (co.waitCoroutine != null && !co.waitCoroutine.done) continue;
-                    if (co.waitOperation != null && !co.waitOperation.isDone) continue;
                     if (Time.now < co.readyTime - 1e-6) continue;
                     Step(co);
                 }

@@ -8,28 +8,14 @@ namespace UnityEngine
     {
         public Color color = Color.white;
 
-        public Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-        }
-
-        public void Lerp(Material start, Material end, float t)
-        {
-            color = Color.Lerp(start.color, end.color, t);
-        }
+        public void Lerp(Material start, Material end, float t) => color = Color.Lerp(start.color, end.color, t);
     }
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         [SerializeField] Material m_Material;
         // Set once this renderer holds its own copy of the material (not copied by Instantiate).
         bool ownsMaterial;
-
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
         // As in Unity, reading material gives this renderer its own copy of the assigned one.
         public Material material
@@ -38,17 +24,11 @@ namespace UnityEngine
             {
                 if (!ownsMaterial && m_Material != null)
                 {
-                    m_Material = new Material(m_Material);
+                    m_Material = new Material { name = m_Material.name, color = m_Material.color };
                     ownsMaterial = true;
                 }
                 return m_Material;
             }
-            set { m_Material = value; ownsMaterial = false; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
             set { m_Material = value; ownsMaterial = false; }
         }
     }
@@ -57,36 +37,25 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
-    public class Sprite : Object
-    {
-        public Sprite() { }
-    }
+    public class Sprite : Object { }
 
     public class Animator : Behaviour
     {
-        // The state last asked for (there is no animation to run).
-        public string playingState { get; private set; }
-
-        public void Play(string stateName)
-        {
-            playingState = stateName;
-        }
+        public void Play(string stateName) { }   // there is no animation to run
     }
 
     public class ParticleSystem : Component
     {
-        [SerializeField] MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
+        [SerializeField] MinMaxGradient m_StartColor = new MinMaxGradient(Color.white, Color.white);
         bool playing;
 
         public bool isPlaying => playing;
         public MainModule main => new MainModule(this);
 
         public void Play() { playing = true; }
-        public void Stop() { playing = false; }
 
         public struct MainModule
         {
@@ -104,46 +73,27 @@ namespace UnityEngine
         public struct MinMaxGradient
         {
             public Color color;
-            public Color colorMin;
-            public Color colorMax;
 
-            public MinMaxGradient(Color color) { this.color = color; colorMin = color; colorMax = color; }
-            public MinMaxGradient(Color min, Color max) { color = max; colorMin = min; colorMax = max; }
-
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public MinMaxGradient(Color min, Color max) { color = max; }
         }
     }
 
     public class AudioClip : Object
     {
         public int samples;
-        public int channels;
         public int frequency;
 
-        // Length in seconds.
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.samples = lengthSamples;
-            clip.channels = channels;
-            clip.frequency = frequency;
-            return clip;
-        }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
-    /// <summary>
-    /// The speaker stand-in: Play and PlayOneShot print "sound &lt;clip&gt; pitch &lt;p&gt; volume &lt;v&gt;"
-    /// through EngineHost.Print.
-    /// </summary>
+    // The speaker stand-in: Play and PlayOneShot print "sound <clip> pitch <p> volume <v>".
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float pitch = 1f;
-        public bool loop;
-        public bool mute;
         [SerializeField] float m_Volume = 1f;
         bool playing;
         float endTime;
@@ -151,31 +101,25 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
         // True from Play until Stop, or until the clip has run its length at this pitch.
-        public bool isPlaying => playing && (loop || Time.time < endTime);
+        public bool isPlaying => playing && Time.time < endTime;
 
         public void Play()
         {
             if (clip == null || !enabled || !gameObject.activeInHierarchy) return;
             playing = true;
             endTime = Time.time + clip.length / Math.Max(Math.Abs(pitch), 1e-4f);
-            Speak(clip, 1f);
+            Speak(clip);
         }
 
         public void Stop() { playing = false; }
 
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
+        public void PlayOneShot(AudioClip oneShot)
         {
-            if (oneShot == null || !enabled || !gameObject.activeInHierarchy) return;
-            Speak(oneShot, volumeScale);
+            if (oneShot != null && enabled && gameObject.activeInHierarchy) Speak(oneShot);
         }
 
-        void Speak(AudioClip sound, float volumeScale)
-        {
-            float heard = mute ? 0f : volume * volumeScale;
-            EngineHost.Print("sound " + sound.name + " pitch " + Number(pitch) + " volume " + Number(heard));
-        }
+        void Speak(AudioClip sound) =>
+            EngineHost.Print("sound " + sound.name + " pitch " + Number(pitch) + " volume " + Number(volume));
 
         static string Number(float f) => f.ToString("0.###", CultureInfo.InvariantCulture);
     }

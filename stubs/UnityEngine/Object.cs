@@ -9,14 +9,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        string objectName = string.Empty;
         internal bool destroyed;
 
-        public virtual string name
-        {
-            get { return objectName; }
-            set { objectName = value; }
-        }
+        public virtual string name { get; set; } = string.Empty;
 
         // Unity's null rule: a destroyed object compares equal to null.
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -34,12 +29,9 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Instantiate(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object => (T)Cloner.Clone(original, parent);
 
-        // Destruction happens at once (a destroyed object gets no more calls and equals null).
+        // At once: a destroyed object gets no more calls and equals null.
         public static void Destroy(Object obj) => DestroyImmediate(obj);
 
         public static void DestroyImmediate(Object obj)
@@ -47,7 +39,7 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             if (obj is GameObject go) Lifecycle.DestroyGameObject(go, true);
             else if (obj is Transform t) Lifecycle.DestroyGameObject(t.gameObject, true);
-            else if (obj is Component c) Lifecycle.DestroyComponent(c, true);
+            else if (obj is Component c) Lifecycle.DestroyComponent(c);
             else obj.destroyed = true;
         }
 
@@ -64,9 +56,7 @@ namespace UnityEngine
         }
     }
 
-    // Makes the copy: the object with its children and components; references into the original
-    // point into the copy. Fields that a saved scene holds are copied, the others come from the
-    // class's own initialisers.
+    // Copies the tree and its components; references into it point into the copy; only saved fields are copied.
     static class Cloner
     {
         internal static Object Clone(Object original, Transform parent)
@@ -186,9 +176,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
+        public string fileName, menuName;
+        public int order;
     }
 
     public class ScriptableObject : Object
@@ -198,11 +187,9 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly string content;
+        public TextAsset(string text) { this.text = text; }
 
-        public TextAsset(string text) { content = text; }
-
-        public string text => content;
+        public string text { get; }
     }
 
     public static class Resources

@@ -7,62 +7,35 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         [SerializeField] bool m_UseGravity = true;
-        [SerializeField] bool m_IsKinematic;
-        Vector3 velocityValue, angularVelocityValue;
         // Colliders touched at the last step, and the frame of that step.
         internal readonly List<Collider> contacts = new List<Collider>();
         internal int lastStepFrame = -1;
 
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-        public Vector3 velocity { get { return velocityValue; } set { velocityValue = value; } }
+        public Vector3 velocity { get; set; }
         // Kept as set; the stand-in does not turn objects.
-        public Vector3 angularVelocity { get { return angularVelocityValue; } set { angularVelocityValue = value; } }
+        public Vector3 angularVelocity { get; set; }
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
-        [SerializeField] bool m_Enabled = true;
-        [SerializeField] bool m_IsTrigger;
-
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-        // The world box (rotation ignored).
-        internal virtual bool GetBox(out Vector3 min, out Vector3 max)
+        // The world box: a unit box around the object's position, scaled (rotation ignored).
+        internal void GetBox(out Vector3 min, out Vector3 max)
         {
-            min = max = Vector3.zero;
-            return false;
-        }
-    }
-
-    public class BoxCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center = Vector3.zero;
-        [SerializeField] Vector3 m_Size = Vector3.one;
-
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-
-        internal override bool GetBox(out Vector3 min, out Vector3 max)
-        {
-            Vector3 s = transform.lossyScale;
-            Vector3 c = transform.position + new Vector3(s.x * m_Center.x, s.y * m_Center.y, s.z * m_Center.z);
-            Vector3 half = new Vector3(Math.Abs(s.x * m_Size.x), Math.Abs(s.y * m_Size.y), Math.Abs(s.z * m_Size.z)) * 0.5f;
+            Vector3 s = transform.lossyScale, c = transform.position;
+            Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
             min = c - half;
             max = c + half;
-            return true;
         }
     }
+
+    public class BoxCollider : Collider { }
 
     public class Collision
     {
-        readonly Collider other;
+        internal Collision(Collider other) { gameObject = other.gameObject; }
 
-        internal Collision(Collider other) { this.other = other; }
-
-        public Collider collider => other;
-        public GameObject gameObject => other.gameObject;
+        public GameObject gameObject { get; }
     }
 
     public static class Physics
@@ -77,7 +50,7 @@ namespace UnityEngine
             Vector3 d = direction.normalized;
             foreach (Collider c in LiveColliders())
             {
-                if (!c.GetBox(out Vector3 min, out Vector3 max)) continue;
+                c.GetBox(out Vector3 min, out Vector3 max);
                 if (Slab(origin.x, d.x, min.x, max.x, out float n0, out float f0)
                     && Slab(origin.y, d.y, min.y, max.y, out float n1, out float f1)
                     && Slab(origin.z, d.z, min.z, max.z, out float n2, out float f2))
@@ -111,16 +84,9 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
-                    if (c is Collider col && col.enabled) list.Add(col);
+                    if (c is Collider col) list.Add(col);
             }
             return list;
-        }
-
-        static Collider OwnCollider(GameObject go)
-        {
-            foreach (Component c in go.components)
-                if (c is Collider col && col.enabled && !col.isTrigger) return col;
-            return null;
         }
 
         static bool IsUnder(Transform t, Transform top)
@@ -143,11 +109,11 @@ namespace UnityEngine
                 // A rigidbody that was not stepped last frame (inactive) starts without contacts.
                 if (rb.lastStepFrame != Time.frame - 1) rb.contacts.Clear();
                 rb.lastStepFrame = Time.frame;
-                Collider own = OwnCollider(go);
+                Collider own = go.GetComponent<Collider>();
                 var others = new List<Collider>();
                 foreach (Collider c in colliders)
-                    if (!c.isTrigger && !IsUnder(c.transform, go.transform)) others.Add(c);
-                if (!rb.isKinematic) Move(rb, own, others, dt);
+                    if (!IsUnder(c.transform, go.transform)) others.Add(c);
+                Move(rb, own, others, dt);
                 if (own != null) UpdateContacts(rb, own, others);
             }
         }
@@ -157,7 +123,8 @@ namespace UnityEngine
             Transform t = rb.transform;
             Vector3 v = rb.velocity;
             Vector3 min = Vector3.zero, max = Vector3.zero;
-            bool hasBox = own != null && own.GetBox(out min, out max);
+            bool hasBox = own != null;
+            if (hasBox) own.GetBox(out min, out max);
             bool resting = hasBox && v.y <= 0 && Support(min, max, others, min.y + EPSILON, min.y - EPSILON, out _);
             if (resting) v.y = 0;
             else if (rb.useGravity) v = v + gravity * dt;
@@ -187,8 +154,8 @@ namespace UnityEngine
             top = float.NegativeInfinity;
             foreach (Collider c in others)
             {
-                if (c.destroyed || !c.gameObject.Running || !c.enabled) continue;
-                if (!c.GetBox(out Vector3 cmin, out Vector3 cmax)) continue;
+                if (c.destroyed || !c.gameObject.Running) continue;
+                c.GetBox(out Vector3 cmin, out Vector3 cmax);
                 if (!Overlap(min.x, max.x, cmin.x, cmax.x) || !Overlap(min.z, max.z, cmin.z, cmax.z)) continue;
                 if (cmax.y <= high && cmax.y >= low && cmax.y > top)
                 {
@@ -201,12 +168,12 @@ namespace UnityEngine
 
         static void UpdateContacts(Rigidbody rb, Collider own, List<Collider> others)
         {
-            if (!own.GetBox(out Vector3 min, out Vector3 max)) return;
+            own.GetBox(out Vector3 min, out Vector3 max);
             var now = new List<Collider>();
             foreach (Collider c in others)
             {
-                if (c.destroyed || !c.gameObject.Running || !c.enabled) continue;
-                if (!c.GetBox(out Vector3 cmin, out Vector3 cmax)) continue;
+                if (c.destroyed || !c.gameObject.Running) continue;
+                c.GetBox(out Vector3 cmin, out Vector3 cmax);
                 if (Overlap(min.x, max.x, cmin.x, cmax.x) && Overlap(min.y, max.y, cmin.y, cmax.y) && Overlap(min.z, max.z, cmin.z, cmax.z))
                     now.Add(c);
             }
@@ -218,7 +185,7 @@ namespace UnityEngine
             foreach (Collider c in left)
             {
                 // Colliders that went away (deactivated, destroyed) are dropped without a call.
-                if (c.destroyed || !c.gameObject.Running || !c.enabled) continue;
+                if (c.destroyed || !c.gameObject.Running) continue;
                 Send(rb.gameObject, "OnCollisionExit", c);
             }
         }

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal int frames;
 
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
     }
 
     static class SceneLoader
@@ -19,11 +18,9 @@ namespace UnityEngine
         const float ASYNC_LOAD_TIME = 0.5f;
 
         internal static readonly Dictionary<string, Action> layouts = new Dictionary<string, Action>();
-        static string pendingScene;
         static AsyncOperation pendingOperation;
 
-        // Ends the old scene (all but DontDestroyOnLoad objects with their children), lays out the
-        // new one, then wakes it (Awake/OnEnable).
+        // Ends the old scene (but DontDestroyOnLoad trees), lays out the new one, then wakes it.
         internal static void Load(string name)
         {
             if (!layouts.TryGetValue(name, out Action layout))
@@ -38,52 +35,32 @@ namespace UnityEngine
                 if (!root.destroyed) Lifecycle.Activate(root);
         }
 
-        internal static void LoadNextFrame(string name)
-        {
-            pendingScene = name;
-            pendingOperation = null;
-        }
-
         internal static AsyncOperation LoadAsync(string name)
         {
             if (!layouts.ContainsKey(name))
                 throw new ArgumentException("Scene '" + name + "' is not registered");
-            pendingScene = null;
             pendingOperation = new AsyncOperation { sceneName = name };
             return pendingOperation;
         }
 
-        // At the start of each frame: a pending load happens; an async one first rises to 1.
+        // At the start of each frame: a pending async load rises to 1, then happens.
         internal static void Step()
         {
-            if (pendingScene != null)
+            AsyncOperation op = pendingOperation;
+            if (op == null) return;
+            if (op.progress >= 1f)
             {
-                string name = pendingScene;
-                pendingScene = null;
-                Load(name);
+                pendingOperation = null;
+                Load(op.sceneName);
             }
-            else if (pendingOperation != null)
+            else
             {
-                AsyncOperation op = pendingOperation;
-                if (op.progress >= 1f)
-                {
-                    pendingOperation = null;
-                    op.isDone = true;
-                    Load(op.sceneName);
-                }
-                else
-                {
-                    op.frames++;
-                    op.progress = Math.Min(1f, op.frames * EngineHost.FRAME_TIME / ASYNC_LOAD_TIME);
-                }
+                op.frames++;
+                op.progress = Math.Min(1f, op.frames * EngineHost.FRAME_TIME / ASYNC_LOAD_TIME);
             }
         }
 
-        internal static void Clear()
-        {
-            pendingScene = null;
-            pendingOperation = null;
-        }
+        internal static void Clear() => pendingOperation = null;
     }
 }
 
@@ -91,9 +68,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // As in Unity, the load happens at the start of the next frame.
-        public static void LoadScene(string sceneName) => SceneLoader.LoadNextFrame(sceneName);
-
         public static AsyncOperation LoadSceneAsync(string sceneName) => SceneLoader.LoadAsync(sceneName);
     }
 }

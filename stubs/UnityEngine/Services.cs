@@ -83,13 +83,12 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        // There is no renderer: only the file it would write is printed.
         public static void CaptureScreenshot(string filename) => EngineHost.Print("screenshot " + filename);
     }
 }
 
 namespace UnityEngine.Analytics
 {
-    // Placeholder so that `using UnityEngine.Analytics;` compiles; the game calls nothing in it.
+    // Placeholder so the scripts' using compiles.
     public static class AnalyticsEvent { }
 }

@@ -1,48 +1,33 @@
 // Engine stand-in: Transform, the parent/child tree with position, rotation and scale (written from the callers, not from Unity's code).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        Transform parentTransform;
 
-        Vector3 localPositionValue = Vector3.zero;
-        Quaternion localRotationValue = Quaternion.identity;
-        Vector3 localScaleValue = Vector3.one;
+        public Vector3 localPosition { get; set; }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
-        public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; } }
-        public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
-
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+        public Transform parent { get; private set; }
+        public Transform root => parent == null ? this : parent.root;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            if (newParent == parentTransform) return;
-            for (Transform t = newParent; t != null; t = t.parentTransform)
+            if (newParent == parent) return;
+            for (Transform t = newParent; t != null; t = t.parent)
                 if (t == this) return;   // no loops
             GameObject go = gameObject;
             bool was = go.Running;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
 
-            if (parentTransform != null) parentTransform.children.Remove(this);
-            else Lifecycle.roots.Remove(go);
-            parentTransform = newParent;
+            Detach();
+            parent = newParent;
             if (newParent != null) newParent.children.Add(this);
             else Lifecycle.roots.Add(go);
 
@@ -61,14 +46,14 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
-            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get { return parent == null ? localPosition : parent.TransformPoint(localPosition); }
+            set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { return parent == null ? localRotation : parent.rotation * localRotation; }
+            set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -84,29 +69,25 @@ namespace UnityEngine
         }
 
         // Rotation is left out of the scale (as Unity's lossyScale is approximate too).
-        public Vector3 lossyScale => parentTransform == null ? localScale : Mul(parentTransform.lossyScale, localScale);
+        public Vector3 lossyScale => parent == null ? localScale : Mul(parent.lossyScale, localScale);
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = localPosition + localRotation * Mul(localScale, p);
-            return parentTransform == null ? local : parentTransform.TransformPoint(local);
+            return parent == null ? local : parent.TransformPoint(local);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            if (parentTransform != null) p = parentTransform.InverseTransformPoint(p);
+            if (parent != null) p = parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
 
         // Moves in local space: along this object's own axes (not scaled).
         public void Translate(Vector3 translation) => position = position + rotation * translation;
-
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
         // A direct child by name, or a path of names separated by '/'.
         public Transform Find(string childName)
@@ -123,9 +104,9 @@ namespace UnityEngine
             return current;
         }
 
-        internal void DetachForDestroy()
+        internal void Detach()
         {
-            if (parentTransform != null) parentTransform.children.Remove(this);
+            if (parent != null) parent.children.Remove(this);
             else Lifecycle.roots.Remove(gameObject);
         }
     }

@@ -3,10 +3,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// The rectangle of a UI object. anchoredPosition is the object's localPosition x and y;
-    /// sizeDelta is kept by the Graphic it came from.
-    /// </summary>
+    // The rectangle of a UI object; sizeDelta is kept by the Graphic it came from.
     public class RectTransform
     {
         readonly UI.Graphic graphic;
@@ -17,12 +14,6 @@ namespace UnityEngine
         {
             get { return graphic.m_SizeDelta; }
             set { graphic.m_SizeDelta = value; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { Vector3 p = graphic.transform.localPosition; return new Vector2(p.x, p.y); }
-            set { Vector3 p = graphic.transform.localPosition; graphic.transform.localPosition = new Vector3(value.x, value.y, p.z); }
         }
     }
 }
@@ -40,7 +31,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -51,12 +41,11 @@ namespace UnityEngine.UI
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
-    public class Scrollbar : Behaviour
+    // Scrollbar and Slider: a value from 0 to 1; a change calls the listeners.
+    public abstract class Selectable : Behaviour
     {
-        public class ScrollEvent : UnityEvent<float> { }
-
         [SerializeField] float m_Value;
-        public ScrollEvent onValueChanged = new ScrollEvent();
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
         public float value
         {
@@ -71,37 +60,16 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Behaviour
-    {
-        public class SliderEvent : UnityEvent<float> { }
+    public class Scrollbar : Selectable { }
 
-        public float minValue = 0f;
-        public float maxValue = 1f;
-        [SerializeField] float m_Value;
-        public SliderEvent onValueChanged = new SliderEvent();
-
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-    }
+    public class Slider : Selectable { }
 
     public class ScrollRect : Behaviour
     {
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
         public bool vertical = true;
-        public bool horizontal = true;
         // 1 is the top of the content, 0 the bottom.
         [SerializeField] float m_VerticalNormalizedPosition = 1f;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        public UnityEvent<Vector2> onValueChanged = new UnityEvent<Vector2>();
 
         public float verticalNormalizedPosition
         {
@@ -115,9 +83,5 @@ namespace UnityEngine.UI
         }
     }
 
-    public class GridLayoutGroup : Behaviour
-    {
-        public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing = Vector2.zero;
-    }
+    public class GridLayoutGroup : Behaviour { }
 }
