@@ -56,7 +56,7 @@ public abstract class GameTest
 	}
 
 	protected static GameController game {
-		get { return GameStatic.ins.getGameController (); }
+		get { return GameController.THIS; }
 	}
 
 	protected static GameObject find (string name)
