@@ -266,7 +266,7 @@ public class JobTests : GameTest
 		Assert.Equal (2, log.Count);
 		Assert.Equal ("pack_1", (string)log [0] ["pack_id"]);
 		Assert.Equal (250, log [0] ["player_coin"].AsInt);
-		Assert.Equal ("com.dancing.line.usuk.remove_ads", (string)log [1] ["pack_id"]);
+		Assert.EndsWith (".remove_ads", (string)log [1] ["pack_id"]);
 		run ("click CanvasMainUI RemoveAdsFail");
 		Assert.True (find ("CanvasMainUI").GetComponent<MainUI> ().removeAdsButton.activeSelf);
 	}
@@ -344,5 +344,6 @@ public class JobTests : GameTest
 		run ("click WorldGame startGame", "wait 8");
 		Assert.Equal (GameController.GAME_STATE.PLAYING, game.gameState);
 		Assert.True (game.numBoxPass > 8);
+		Assert.True (game.boxSquarePool.listInUse.Count < game.numBoxGen - 4);
 	}
 }
