@@ -54,8 +54,16 @@ public class BoxWallPiano : BoxWall {
 	/// The key sinks a little and comes back up within TIME_ACTION.
 	/// </summary>
 	public override void playPianoPress () {
-		transform.DOKill();
+		press(this);
+	}
+
+	/// <summary>
+	/// Sinks a key (white or black) by PRESS_DEPTH below its pos and brings it back within
+	/// TIME_ACTION.
+	/// </summary>
+	public static void press (BoxWall key) {
+		key.transform.DOKill();
 		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(transform.DOLocalMoveY(pos.y - PRESS_DEPTH, TIME_ACTION / 2f)).Append(transform.DOLocalMoveY(pos.y, TIME_ACTION / 2f));
+		mySequence.Append(key.transform.DOLocalMoveY(key.pos.y - PRESS_DEPTH, TIME_ACTION / 2f)).Append(key.transform.DOLocalMoveY(key.pos.y, TIME_ACTION / 2f));
 	}
 }

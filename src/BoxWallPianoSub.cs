@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// The black key: it sits on the start end of a white key, shorter, narrower and standing higher,
@@ -11,7 +10,6 @@ public class BoxWallPianoSub : BoxWall {
 	public const float DEPTH_RATIO = 0.6f;
 	// How much higher than the white key it stands.
 	public const float RAISE = 0.25f;
-	public const float PRESS_DEPTH = 0.2f;
 
 	/// <summary>
 	/// The black key is placed from its white key with setInfo(piano); this only keeps the
@@ -55,8 +53,6 @@ public class BoxWallPianoSub : BoxWall {
 	/// The key sinks a little and comes back up within TIME_ACTION.
 	/// </summary>
 	public override void playPianoPress () {
-		transform.DOKill();
-		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(transform.DOLocalMoveY(pos.y - PRESS_DEPTH, TIME_ACTION / 2f)).Append(transform.DOLocalMoveY(pos.y, TIME_ACTION / 2f));
+		BoxWallPiano.press(this);
 	}
 }
