@@ -4,10 +4,11 @@ using System;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Commands
 {
-	const string USAGE = "usage: wait SECONDS | tap | key NAME | click OBJECT METHOD [ARG] | screen";
+	const string USAGE = "usage: wait SECONDS | tap | key NAME | click OBJECT [METHOD [ARG]] | screen";
 
 	public static void run (string line)
 	{
@@ -38,11 +39,15 @@ public static class Commands
 				EngineHost.RunFrame ();
 				break;
 			case "click":
-				if (words.Length < 3 || words.Length > 4) {
+				if (words.Length < 2 || words.Length > 4) {
 					EngineHost.Print (USAGE);
 					return;
 				}
-				click (words [1], words [2], words.Length == 4 ? words [3] : null);
+				if (words.Length == 2) {
+					press (words [1]);
+				} else {
+					click (words [1], words [2], words.Length == 4 ? words [3] : null);
+				}
 				// The press takes its frame, as taps do: objects it showed start there.
 				EngineHost.RunFrame ();
 				break;
@@ -57,6 +62,20 @@ public static class Commands
 		} catch (Exception e) {
 			printException (e);
 		}
+	}
+
+	/// <summary>
+	/// A press of the Button on the active object: its click event's calls, in order.
+	/// </summary>
+	static void press (string objectName)
+	{
+		GameObject target = GameObject.Find (objectName);
+		Button button = target != null ? target.GetComponent<Button> () : null;
+		if (button == null) {
+			EngineHost.Print (target == null ? "click: no active object named " + objectName : "click: no button on " + objectName);
+			return;
+		}
+		button.onClick.Invoke ();
 	}
 
 	/// <summary>

@@ -282,6 +282,10 @@ public static class Scenes
 		ui.btnStartGame = label ("btnStartGame", ui.transform, "Start").gameObject;
 		ui.btnStartGame.SetActive (false);
 		game.buttonStart = ui.btnStartGame;
+		// The start button's click event: the menu and mode buttons go, then the run starts.
+		Button start = ui.btnStartGame.AddComponent<Button> ();
+		start.onClick.AddListener (ui.hideMainMenu);
+		start.onClick.AddListener (() => game.startGame ());
 		ui.imgBtnEasy = add<Image> ("imgBtnEasy", ui.transform);
 		ui.imgBtnNormal = add<Image> ("imgBtnNormal", ui.transform);
 		ui.imgBtnHard = add<Image> ("imgBtnHard", ui.transform);
@@ -328,7 +332,10 @@ public static class Scenes
 			result.rankTextRunning);
 		under (result.revivalDialog, result.timeImage, result.dialogStar1, result.dialogStar2, result.dialogStar3,
 			result.dialogCurrentScoreText, result.dialogHighScoreText, result.timeRemainCountDown);
-		label ("reviveButton", result.revivalDialog.transform, "Revive (watch an ad)");
+		// The revive button's click event: the ad and the revival, then the offer closes.
+		Button revive = label ("reviveButton", result.revivalDialog.transform, "Revive (watch an ad)").gameObject.AddComponent<Button> ();
+		revive.onClick.AddListener (result.showAdsRewardToRevival);
+		revive.onClick.AddListener (result.hideRevivalDialog);
 		label ("menuButton", result.resultScreen.transform, "Menu");
 		result.resultScreen.SetActive (false);
 		result.revivalDialog.SetActive (false);

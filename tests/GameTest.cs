@@ -47,11 +47,11 @@ public abstract class GameTest
 	}
 
 	/// <summary>
-	/// Starts the ball and lets it run straight into the first corner's key.
+	/// Presses start and lets the ball run straight into the first corner's key.
 	/// </summary>
 	protected void die ()
 	{
-		run ("click WorldGame startGame", "wait 3");
+		run ("click btnStartGame", "wait 3");
 		Assert.Equal (GameController.GAME_STATE.GAME_OVER, game.gameState);
 	}
 

@@ -106,8 +106,10 @@ public class JobTests : GameTest
 		boot ();
 		play ();
 		Vector3 camera = find ("Main Camera").transform.position;
-		run ("click WorldGame startGame", "wait 0.9", "tap", "wait 0.3");
+		run ("click btnStartGame", "wait 0.9", "tap", "wait 0.3");
 		Assert.Equal (GameController.GAME_STATE.PLAYING, game.gameState);
+		Assert.Null (find ("btnStartGame"));
+		Assert.Null (find ("imgBtnNormal"));
 		Assert.True (find ("Ball").transform.position.x < -0.5f);
 		Assert.True (printed ("sound note 60 pitch 1 volume 0.5"));
 		Assert.True (printed ("sound note 64 pitch 1 volume 0.5"));
@@ -152,15 +154,20 @@ public class JobTests : GameTest
 		play ();
 		die ();
 		BoxBase last = game.playerController.lastBoxBase;
-		run ("click GameResult showAdsRewardToRevival", "wait 2");
+		run ("click reviveButton");
+		Assert.Null (find ("revivalDialog"));
+		run ("wait 2");
 		Assert.True (printed ("ad: rewarded ad played"));
 		Assert.Equal (1, GameStatic.ins.numberRevival);
 		Vector3 ball = find ("Ball").transform.localPosition;
 		Assert.Equal (last.transform.localPosition.x + last.transform.localScale.x / 2 - 0.25f, ball.x, 3);
 		Assert.Equal (last.transform.localPosition.z, ball.z, 3);
 		Assert.Equal (last.startTime, game.currentTimeMusic);
+		run ("wait 19");
+		Assert.Null (find ("revivalDialog"));
+		Assert.Null (find ("resultScreen"));
 		int played = output.Count;
-		run ("click WorldGame startGame", "wait 0.5");
+		run ("click btnStartGame", "wait 0.5");
 		Assert.Contains ("sound note 64 pitch 1 volume 0.5", output.GetRange (played, output.Count - played));
 	}
 
@@ -334,7 +341,7 @@ public class JobTests : GameTest
 		Assert.Equal (0, GameStatic.getNumDiamond ());
 		Assert.Contains (output, l => l.StartsWith ("screenshot "));
 		play ();
-		run ("click WorldGame startGame", "key A");
+		run ("click btnStartGame", "key A");
 		float z = find ("Ball").transform.position.z;
 		run ("wait 1");
 		Assert.Equal (GameController.GAME_STATE.PLAYING, game.gameState);

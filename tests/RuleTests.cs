@@ -72,7 +72,7 @@ public class RuleTests : GameTest
 		boot ();
 		play ();
 		GameConfig.AUTO_PLAY = true;
-		run ("click WorldGame startGame");
+		run ("click btnStartGame");
 		for (int i = 0; i < 600 && game.numBoxPass < 4; i++)
 			EngineHost.RunFrame ();
 		run ("wait 0.1");
@@ -127,7 +127,7 @@ public class RuleTests : GameTest
 		play ();
 		die ();
 		AdsManager.ins.failRewardedAds = true;
-		run ("click GameResult showAdsRewardToRevival");
+		run ("click reviveButton");
 		Assert.True (printed ("ad: no rewarded ad"));
 		Assert.Null (find ("revivalDialog"));
 		Assert.NotNull (find ("resultScreen"));

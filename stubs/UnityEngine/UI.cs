@@ -1,4 +1,4 @@
-// Engine stand-in: UnityEngine.UI (Text, Image, Scrollbar, Slider, ScrollRect, GridLayoutGroup) and RectTransform, written from the scripts' calls.
+// Engine stand-in: UnityEngine.UI (Text, Image, Button, Scrollbar, Slider, ScrollRect, GridLayoutGroup) and RectTransform, written from the scripts' calls.
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -39,6 +39,12 @@ namespace UnityEngine.UI
         [SerializeField] float m_FillAmount = 1f;
 
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+    }
+
+    // A press calls the listeners of onClick, in the order they were added.
+    public class Button : Behaviour
+    {
+        public UnityEvent onClick = new UnityEvent();
     }
 
     // Scrollbar and Slider: a value from 0 to 1; a change calls the listeners.
