@@ -11,10 +11,7 @@ public static class Program
 		EngineHost.LoadScene ("Loading");
 
 		string line;
-		while (!EngineHost.QuitRequested && (line = Console.ReadLine ()) != null) {
-			line = line.Trim ();
-			if (line.Length > 0)
-				Commands.run (line);
-		}
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine ()) != null)
+			Commands.run (line);
 	}
 }
