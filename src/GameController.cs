@@ -766,8 +766,11 @@ public class GameController : MonoBehaviour
         initSize();
         GameStatic.countNumberTimePlayGame();
 
-        GameStatic.ins.numberRevival = 0;
-        GameStatic.ins.getMainUI().prepareStartGame();
+        if (GameStatic.ins != null)
+        {
+            GameStatic.ins.numberRevival = 0;
+            GameStatic.ins.getMainUI().prepareStartGame();
+        }
     }
 
     public void resetSpeed()
@@ -840,6 +843,8 @@ public class GameController : MonoBehaviour
 
         musicController.resetData();
 
+        // The boxes are back in their pools, so the next box starts the track anew.
+        lastBox = null;
         currentTimeMusic = 0;
         numBoxGen = 0;
         numBoxPass = 0;

@@ -136,12 +136,13 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 
 	/// <summary>
 	/// Rebuilds songData from listSongIds in array order, reading name and singer from a LevelData
-	/// built for each id. Ids that appear twice in the array are added twice.
+	/// built for each id. An id that appears twice in the array is added once, at its first place.
 	/// </summary>
 	public static void UpdateNewSongData(ref SongData songData){
 		songData.ClearData();
 
 		for(int i = 0; i < listSongIds.Length; i ++){ 
+		    if (System.Array.IndexOf (listSongIds, listSongIds [i]) < i) continue;
 		    Debug.Log ("Load song " + listSongIds [i]);
 		    LevelData levelData = new LevelData (listSongIds [i]);
 		    songData.AddSong (levelData.songName, levelData.singer, listSongIds [i]);
@@ -212,9 +213,9 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 		scroller.ReloadData();
 		scroller.SetPositionZ(220);
 		// A stored list position (saved in OnDisable or before an unlock reload) takes priority
-		// over the scroll to the first locked song; the jump is immediate and one row further
-		// down.
-		if (GameStatic.ins.currentSongIndex > 0)
+		// over the scroll to the first locked song when it lies within this list (one saved on the
+		// other tab may not); the jump is immediate and one row further down.
+		if (GameStatic.ins.currentSongIndex > 0 && GameStatic.ins.currentSongIndex + 1 < listSongs.Count)
 		{
 			scroller.JumpToDataIndex(GameStatic.ins.currentSongIndex + 1, 0, 0, true, EnhancedScroller.TweenType.immediate, 0f, null);
 		}
@@ -231,8 +232,11 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 		Debug.Log("Show index " + GameStatic.ins.currentSongIndex);
 		loadListSong(currentTab, false);
 		// loadListSong may already have jumped with an ease; this second immediate jump to the
-		// saved position overrides it.
-		scroller.JumpToDataIndex(GameStatic.ins.currentSongIndex + 1, 0, 0, true, EnhancedScroller.TweenType.immediate, 0f, null);
+		// saved position overrides it when that position lies within the list.
+		if (GameStatic.ins.currentSongIndex + 1 < listSongs.Count)
+		{
+			scroller.JumpToDataIndex(GameStatic.ins.currentSongIndex + 1, 0, 0, true, EnhancedScroller.TweenType.immediate, 0f, null);
+		}
 	}
 
 	#region EnhancedScroller Handlers

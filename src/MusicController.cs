@@ -69,7 +69,7 @@ public class MusicController
 	}
 
     /// <summary>
-    /// Casts listNotes entries to Hashtable, but LevelData fills them with floats.
+    /// listNotes holds each note's length as a float; it is handed on under "length".
     /// </summary>
     public Hashtable getNextNotes ()
 	{
@@ -77,7 +77,8 @@ public class MusicController
 			index = 0;
 		}
 
-        Hashtable data = (Hashtable)levelData.listNotes [index];
+        Hashtable data = new Hashtable ();
+        data ["length"] = levelData.listNotes [index];
 		index++;
 
 		return data;

@@ -92,8 +92,10 @@ public class NumberRunning : MonoBehaviour {
         Debug.Log("numTo :: " + numTo);
         Debug.Log("offset :: " + _offset);
 
-        // Equal from and to values leave the step at 0, and the callback runs here at once.
+        // Equal from and to values leave the step at 0, and the callback runs here at once; the
+        // run then only sets the text.
         if(_offset == 0 && cb != null) {
+            _callback = null;
             cb();
         }
     }

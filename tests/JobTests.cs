@@ -53,6 +53,11 @@ public class JobTests : GameTest
 		Assert.Equal (0.5f, scroller.GetScrollRect ().verticalNormalizedPosition);
 		run ("click Cell_" + (first + 1) + " Play", "wait 1", "click LoadingScene loadMain", "wait 1");
 		Assert.Equal (first + 1, find ("SongList").GetComponent<EnhancedScroller> ().StartDataIndex);
+
+		for (int i = 2; i < 12; i++)
+			PlayerPrefs.SetInt ("favorite_song_" + ListSongController.listSongIds [i], 1);
+		run ("click CanvasMainUI selectListSong 2", "wait 2.5");
+		Assert.Equal (0, find ("SongList").GetComponent<EnhancedScroller> ().StartDataIndex);
 	}
 
 	[Fact]
@@ -283,7 +288,7 @@ public class JobTests : GameTest
 	{
 		SongData data = ScriptableObject.CreateInstance<SongData> ();
 		ListSongController.UpdateNewSongData (ref data);
-		Assert.Equal (ListSongController.listSongIds.Length, data.listSong.Count);
+		Assert.Equal (new HashSet<string> (ListSongController.listSongIds).Count, data.listSong.Count);
 		Assert.Equal ("Sing Me To Sleep", data.listSong [2].songName);
 		Song despacito = data.listSong.Find (s => s.id == "despacito");
 		Assert.Equal ("Despacito", despacito.songName);
@@ -324,6 +329,11 @@ public class JobTests : GameTest
 		Assert.NotEqual (Quaternion.identity, obj.transform.localRotation);
 		run ("wait 0.5");
 		Assert.Equal ("5.000", counter.text.text);
+		int calls = 0;
+		counter.startRun (7, 7, 0.5f, () => calls++);
+		run ("wait 0.1");
+		Assert.Equal (1, calls);
+		Assert.Equal ("7", counter.text.text);
 		ToastManager.showToast ("hello", false);
 		run ("wait 1.9");
 		Assert.Equal ("hello", text ("ToastText"));

@@ -1,4 +1,4 @@
-// The rules, branches and error paths the jobs rest on, and the three mended faults.
+// The rules, branches and error paths the jobs rest on, and the mended faults.
 using System;
 using System.Collections;
 using System.IO;
@@ -64,6 +64,7 @@ public class RuleTests : GameTest
 		Assert.Equal (67, ((MusicNoteData)music.getNextNotes (1.5f) [0]).id);
 		music.resetListNotesPlayAfterTime (0f);
 		Assert.Equal (0, music.index2);
+		Assert.Equal (music.levelData.listNotes [0], music.getNextNotes () ["length"]);
 	}
 
 	[Fact]
@@ -79,6 +80,18 @@ public class RuleTests : GameTest
 		Assert.True (game.boxSpeed > GameController.DEFAULT_BOX_SPEED);
 		Assert.Equal ("Round 2\n\nSpeed x" + game.boxSpeed / 5f, text ("numRoundText"));
 		Assert.Equal (2, output.FindAll (l => l == "sound note 60 pitch 1 volume 0.5").Count);
+		run ("click WorldGame startNextRound", "wait 0.1");
+		Assert.Equal (0f, find ("Line_1").transform.localPosition.x);
+	}
+
+	[Fact]
+	public void gameSceneWithoutTheMenuStartsItsOwnSong ()
+	{
+		GameStatic.ins = null;
+		EngineHost.LoadScene ("Game");
+		EngineHost.RunSeconds (0.5f);
+		Assert.Equal ("despacito", game.musicController.levelData.songID);
+		Assert.DoesNotContain (output, l => l.Contains ("at GameController"));
 	}
 
 	[Fact]
