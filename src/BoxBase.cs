@@ -230,7 +230,7 @@ public class BoxBase : MonoBehaviour
 
         // Clears flags and timers first, so a box reused from the pool starts fresh.
         resetInfo();
-        if (direction == 0)
+        if (direction == GameController.DIRECTION_UP)
         {
             transform.localScale = new Vector3(gameController.minSize, 0.5f, size);
         }
@@ -241,15 +241,15 @@ public class BoxBase : MonoBehaviour
         float posX = 0f, posZ = 0f;
         if (lastBox != null)
         {
-            if (direction == 0)
+            if (direction == GameController.DIRECTION_UP)
             {
-                if (lastBox.direction == 0)
+                if (lastBox.direction == GameController.DIRECTION_UP)
                 {
                     posX = lastBox.transform.localPosition.x;
                     // Straight on: the edges touch. Example: last z 5 and length 4, new length 2,
                     // gives z = 5 + 2 + 1 = 8.
                     posZ = lastBox.transform.localPosition.z + lastBox.transform.localScale.z / 2f + transform.localScale.z / 2f;
-                } else  if (lastBox.direction == 1)
+                } else  if (lastBox.direction == GameController.DIRECTION_LEFT)
                 {
                     // Turning into +z from a -x run: the new box sits just past the -x end, with
                     // the low-z edges of both boxes flush.
@@ -260,28 +260,28 @@ public class BoxBase : MonoBehaviour
                     posX = lastBox.transform.localPosition.x + lastBox.transform.localScale.x / 2f + transform.localScale.x / 2f;
                     posZ = lastBox.transform.localPosition.z - lastBox.transform.localScale.z / 2f + transform.localScale.z / 2f;
                 }
-            } else if (direction == 1)
+            } else if (direction == GameController.DIRECTION_LEFT)
             {
-                if (lastBox.direction == 0)
+                if (lastBox.direction == GameController.DIRECTION_UP)
                 {
                     // Turning into -x from a +z run: the +x edges are flush, and the new box sits
                     // just past the +z end.
                     posX = lastBox.transform.localPosition.x + lastBox.transform.localScale.x / 2f - transform.localScale.x / 2f;
                     posZ = lastBox.transform.localPosition.z + lastBox.transform.localScale.z / 2f + transform.localScale.z / 2f;
                 }
-                else if (lastBox.direction == 1)
+                else if (lastBox.direction == GameController.DIRECTION_LEFT)
                 {
                     posX = lastBox.transform.localPosition.x - lastBox.transform.localScale.x / 2f - transform.localScale.x / 2f;
                     posZ = lastBox.transform.localPosition.z;
                 }
             } else
             {
-                if (lastBox.direction == 0)
+                if (lastBox.direction == GameController.DIRECTION_UP)
                 {
                     posX = lastBox.transform.localPosition.x - lastBox.transform.localScale.x / 2f + transform.localScale.x / 2f;
                     posZ = lastBox.transform.localPosition.z + lastBox.transform.localScale.z / 2f + transform.localScale.z / 2f;
                 }
-                else if (lastBox.direction == 2)
+                else if (lastBox.direction == GameController.DIRECTION_RIGHT)
                 {
                     posX = lastBox.transform.localPosition.x + lastBox.transform.localScale.x / 2f + transform.localScale.x / 2f;
                     posZ = lastBox.transform.localPosition.z;

@@ -130,13 +130,13 @@ public class CubeMovement : MonoBehaviour
     /// </summary>
     void handleTouched()
     {
-        if(currentDir == 0)
+        if(currentDir == GameController.DIRECTION_UP)
         {
-            currentDir = 1;
+            currentDir = GameController.DIRECTION_LEFT;
             Actor.transform.eulerAngles = new Vector3(0f, -90f, 0f);
         } else
         {
-            currentDir = 0;
+            currentDir = GameController.DIRECTION_UP;
             Actor.transform.eulerAngles = new Vector3(0f, 0f, 0f);
         }
     }
@@ -267,7 +267,7 @@ public class CubeMovement : MonoBehaviour
     {
         count = 0;
         dir = -1;
-        currentDir = 0;
+        currentDir = GameController.DIRECTION_UP;
         timeRunning = 0;
         isRunning = false;
         // Gravity stays off until start(), so the ball rests in place before the run.
@@ -298,17 +298,17 @@ public class CubeMovement : MonoBehaviour
         {
             transform.localRotation = Quaternion.Euler(Vector3.zero);
             dir = lastBoxBase.direction;
-            if (dir == 0)
+            if (dir == GameController.DIRECTION_UP)
             {
-                currentDir = 0;
+                currentDir = GameController.DIRECTION_UP;
                 //reset actor
                 Actor.transform.eulerAngles = new Vector3(0f, 0f, 0f);
                 // Puts the ball at the low-z end of the last box, where a +z run begins.
                 this.transform.localPosition = new Vector3(lastBoxBase.transform.localPosition.x, 2f + 0.5f, lastBoxBase.transform.localPosition.z - lastBoxBase.transform.localScale.z / 2 + Actor.transform.localScale.z / 2);
             }
-            else if (dir == 1)
+            else if (dir == GameController.DIRECTION_LEFT)
             {
-                currentDir = 1;
+                currentDir = GameController.DIRECTION_LEFT;
                 //reset actor
                 Actor.transform.eulerAngles = new Vector3(0f, -90f, 0f);
                 // Puts the ball at the +x end of the last box, where a -x run begins.
@@ -316,7 +316,7 @@ public class CubeMovement : MonoBehaviour
             }
             else
             {
-                currentDir = 2;
+                currentDir = GameController.DIRECTION_RIGHT;
                 //reset actor
                 Actor.transform.eulerAngles = new Vector3(0f, 90f, 0f);
             }

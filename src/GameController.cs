@@ -759,7 +759,7 @@ public class GameController : MonoBehaviour
 
         lastBox = null;
 
-        lastBoxDirection = 0;
+        lastBoxDirection = DIRECTION_UP;
 
         starImg.SetActive(false);
 
@@ -885,7 +885,7 @@ public class GameController : MonoBehaviour
 
     public void generateTextProgress(BoxBase target, int progress)
     {
-        if (target.direction == 0)
+        if (target.direction == DIRECTION_UP)
         {
             textProgress.transform.localRotation = Quaternion.Euler(new Vector3(90f, 0f, 90f));
             textProgress.transform.localPosition = new Vector3(target.transform.localPosition.x, 2.3f, target.transform.localPosition.z);
@@ -900,7 +900,7 @@ public class GameController : MonoBehaviour
 
     public void generateTextProgress(BoxWall target, int progress)
     {
-        if (target.direction == 0)
+        if (target.direction == DIRECTION_UP)
         {
             textProgress.transform.localRotation = Quaternion.Euler(new Vector3(90f, 0f, 90f));
             // The label is offset two RATIO_SIZE units in from the wall's end so it sits on the
@@ -917,7 +917,7 @@ public class GameController : MonoBehaviour
 
     public void generateStarProgress(BoxBase target)
     {
-        if (target.direction == 0)
+        if (target.direction == DIRECTION_UP)
         {
             starObj.transform.localPosition = new Vector3(target.transform.localPosition.x, 2f + target.transform.localScale.y / 2 + TIME_CHECK_GEN_BOX, target.transform.localPosition.z - target.transform.localScale.z / 2 + RATIO_SIZE * 2);
         }
@@ -932,7 +932,7 @@ public class GameController : MonoBehaviour
 
     public void generateStarProgress(BoxWall target)
     {
-        if (target.direction == 0)
+        if (target.direction == DIRECTION_UP)
         {
             // Walls longer than 4 units put the marker near the wall's start end. Shorter walls
             // centre it along their length.
