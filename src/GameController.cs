@@ -348,7 +348,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void initSize()
     {
-        minSize = 2;
+        minSize = MIN_SIZE;
         maxSize = getSize(musicController.levelData.maxLength);
         if (maxSize < 3*4)
         {
@@ -1004,8 +1004,8 @@ public class GameController : MonoBehaviour
         {
             numRoundText.gameObject.SetActive(true);
             buttonStart.SetActive(false);
-            // Round numbers above 3 are shown as endless.
-            numRoundText.text = currentRound > 3 ? "Endless" : "Round " + currentRound;
+            // Round numbers above maxRound are shown as endless.
+            numRoundText.text = currentRound > maxRound ? "Endless" : "Round " + currentRound;
         }
         else if (state == NEXT_BONUS_TIME)
         {

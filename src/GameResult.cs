@@ -95,12 +95,12 @@ public class GameResult : MonoBehaviour
 		currentScoreText.text = "Complete " + currentScore + "%";
 		highScoreText.text = "Best " + highScore + "%";
 		// Speed is shown divided by 5, so 7.5 reads x1.5.
-		speedText.text = "Speed: x" + speed / 5f + "";
+		speedText.text = "Speed: x" + speed / GameController.DEFAULT_BOX_SPEED + "";
 
 		// Any mode other than 1 or 2 is shown as Hard.
-		if (gameMode == 1) {
+		if (gameMode == GameController.GAME_MODE_EASY) {
 			gameModeText.text = "Easy Mode";
-		} else if (gameMode == 2) {
+		} else if (gameMode == GameController.GAME_MODE_NORMAL) {
 			gameModeText.text = "Normal Mode";
 		} else {
 			gameModeText.text = "Hard Mode";
@@ -131,16 +131,16 @@ public class GameResult : MonoBehaviour
 		songNameText.text = songName;
 		currentScoreText.text = "Complete " + currentScore + "%";
 		highScoreText.text = "Best " + highScore + "%";
-		if (gameMode == 1) {
+		if (gameMode == GameController.GAME_MODE_EASY) {
 			gameModeText.text = "Easy Mode";
-		} else if (gameMode == 2) {
+		} else if (gameMode == GameController.GAME_MODE_NORMAL) {
 			gameModeText.text = "Normal Mode";
 		} else {
 			gameModeText.text = "Hard Mode";
 		}
 		showStar ();
 		resultScreen.SetActive (true);
-		speedText.text = "Speed: x" + speed / 5f + "";
+		speedText.text = "Speed: x" + speed / GameController.DEFAULT_BOX_SPEED + "";
 		rankTextRunning.setSuffic ("/" + CommonFunction.getNumberDot(totalRank));
 		rankTextRunning.startRun (lastRank, currentRank, 0.5f, () => {
 			if (numStar >= 2) {

@@ -522,7 +522,7 @@ public class GameStatic : MonoBehaviour
 
 	public static int getLastGameMode ()
 	{
-		// Defaults to mode 2 when never set.
-		return PlayerPrefs.GetInt ("last_game_mode", 2);
+		// Defaults to the normal mode when never set.
+		return PlayerPrefs.GetInt ("last_game_mode", GameController.GAME_MODE_NORMAL);
 	}
 }

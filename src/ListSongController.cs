@@ -119,7 +119,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 				Debug.Log ("Set up song data success, num song " + songData.listSong.Count + " -- Unlock all song");
 				// Only this branch calls loadListSong from Start; in other runs the list is filled
 				// by some other loadListSong call.
-				loadListSong (1,true);
+				loadListSong (ALL_SONGS,true);
 			}
 		} 
 		

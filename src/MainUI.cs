@@ -348,12 +348,12 @@ public class MainUI : MonoBehaviour {
         if(tab == 1) {
             tabAllSongs.setActive(true);
             tabFavoriteSongs.setActive(false);
-            listSongController.loadListSong(1);
+            listSongController.loadListSong(ListSongController.ALL_SONGS);
             scrollbar.value = 0;
         } else if(tab == 2) {
             tabAllSongs.setActive(false);
             tabFavoriteSongs.setActive(true);
-            listSongController.loadListSong(2);
+            listSongController.loadListSong(ListSongController.FAVOURITE_SONGS);
              scrollbar.value = 1;
         }
     }
@@ -369,13 +369,13 @@ public class MainUI : MonoBehaviour {
         }
 
         // Mode 1 is easy, 2 is normal, and any other value is hard.
-        if(mode == 1) {
+        if(mode == GameController.GAME_MODE_EASY) {
             imgBtnEasy.DOColor(GameConfig.mainColor, 0.5f);
             imgBtnNormal.gameObject.SetActive(false);
             imgBtnHard.gameObject.SetActive(false);
 
             imgBtnEasy.transform.DOLocalMoveX(0, 0.5f);
-        } else if(mode == 2) {
+        } else if(mode == GameController.GAME_MODE_NORMAL) {
             imgBtnNormal.DOColor(GameConfig.mainColor, 0.5f);
             imgBtnEasy.gameObject.SetActive(false);
             imgBtnHard.gameObject.SetActive(false);
@@ -421,11 +421,11 @@ public class MainUI : MonoBehaviour {
         imgBtnNormal.transform.localPosition = new Vector3(0, imgBtnNormal.transform.localPosition.y, imgBtnNormal.transform.localPosition.z);
         imgBtnHard.transform.localPosition = new Vector3(370, imgBtnHard.transform.localPosition.y, imgBtnHard.transform.localPosition.z);
 
-        if(lastGameMode == 1) {
+        if(lastGameMode == GameController.GAME_MODE_EASY) {
             imgBtnEasy.color = GameConfig.mainColor;
             imgBtnNormal.color = GameConfig.disableColor;
             imgBtnHard.color = GameConfig.disableColor;
-        } else if(lastGameMode == 2) {
+        } else if(lastGameMode == GameController.GAME_MODE_NORMAL) {
             imgBtnEasy.color = GameConfig.disableColor;
             imgBtnNormal.color = GameConfig.mainColor;
             imgBtnHard.color = GameConfig.disableColor;
