@@ -83,7 +83,6 @@ public class BallInfo : MonoBehaviour
 
     public void selectBall()
     {
-        int id = this.id;
         int ballSelect = GameStatic.getBallSelected();
         GameSounds.ins.playButtonClick();
         if (ballSelect != id)

@@ -334,8 +334,7 @@ public class GameController : MonoBehaviour
         AudioSource sound = soundObj.GetComponent<AudioSource>();
         // Note length is in milliseconds. The source is returned to the pool after the note plus a
         // 0.3 s fade, and the tween is tagged with this controller so OnDestroy can kill it.
-        float timeLength = length / 1000f;
-        yield return new WaitForSeconds(timeLength);
+        yield return new WaitForSeconds(length / 1000f);
         sound.DOFade(0, 0.3f).SetId(this).OnComplete(() =>
         {
             soundsPool.backToCache(soundObj);
@@ -362,8 +361,7 @@ public class GameController : MonoBehaviour
         // The opposite side is 12*tan(-6°), which is about -1.26, so for s = 12 the returned angle
         // is about -6°. Longer boxes give a flatter angle.
         float distance = 12 * Mathf.Tan(-6f * Mathf.Deg2Rad);
-        float ang = Mathf.Atan(distance / s) * Mathf.Rad2Deg;
-        return ang;
+        return Mathf.Atan(distance / s) * Mathf.Rad2Deg;
     }
 
     void generateLine()
@@ -506,8 +504,7 @@ public class GameController : MonoBehaviour
         // Box length is speed times note length times the level's ratioSize. For example, speed 5,
         // length 0.4 and ratio 1 give a box 2 units long. nextBoxSpeed is used here rather than
         // boxSpeed because these boxes belong to the round being generated.
-        float size =  nextBoxSpeed*length*musicController.levelData.ratioSize;
-        return size;
+        return nextBoxSpeed*length*musicController.levelData.ratioSize;
     }
 
     GameObject getBox()
@@ -515,11 +512,10 @@ public class GameController : MonoBehaviour
         GameObject box = boxSquarePool.getInCache();
         if (box == null)
         {
-            box = (GameObject)Instantiate(boxSquarePrefab);
+            box = Instantiate(boxSquarePrefab);
             box.transform.SetParent(boxsContainer.transform);
             boxSquarePool.cacheNew(box);
-            var boxClass = box.GetComponent<BoxBase>();
-            boxClass.setInfo(this, boxSquarePool);
+            box.GetComponent<BoxBase>().setInfo(this, boxSquarePool);
         }
         return box;
     }
@@ -575,11 +571,10 @@ public class GameController : MonoBehaviour
             GameObject box = boxSquareWallPool.getInCache();
             if (box == null)
             {
-                box = (GameObject)Instantiate(boxSquareWallPrefab);
+                box = Instantiate(boxSquareWallPrefab);
                 box.transform.SetParent(boxsContainer.transform);
                 boxSquareWallPool.cacheNew(box);
-                BoxWallPiano boxClass = box.GetComponent<BoxWallPiano>();
-                boxClass.initBox(this, boxSquareWallPool);
+                box.GetComponent<BoxWallPiano>().initBox(this, boxSquareWallPool);
             }
             return box;
         }
@@ -588,11 +583,10 @@ public class GameController : MonoBehaviour
             GameObject box = boxSquareWallSubPool.getInCache();
             if (box == null)
             {
-                box = (GameObject)Instantiate(boxSquareWallSubPrefab);
+                box = Instantiate(boxSquareWallSubPrefab);
                 box.transform.SetParent(boxsContainer.transform);
                 boxSquareWallSubPool.cacheNew(box);
-                BoxWallPianoSub boxClass = box.GetComponent<BoxWallPianoSub>();
-                boxClass.initBox(this, boxSquareWallSubPool);
+                box.GetComponent<BoxWallPianoSub>().initBox(this, boxSquareWallSubPool);
             }
             return box;
         }

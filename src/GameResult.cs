@@ -44,8 +44,7 @@ public class GameResult : MonoBehaviour
 			timeRemain -= Time.deltaTime;
 			// Fill drops from 1 to 0 over the offer: with 20 seconds total and 5 left it is 0.25.
 			// Setting timeRemain to 0 stops the countdown.
-			float vl = timeRemain / totalTimeRemain;
-			timeImage.fillAmount = vl;
+			timeImage.fillAmount = timeRemain / totalTimeRemain;
 		}
 	}
 

@@ -495,17 +495,13 @@ public class GameStatic : MonoBehaviour
 
 	public static JSONArray getLogBuyCoinData ()
 	{
-		JSONArray arrData = new JSONArray ();
 		string logData = PlayerPrefs.GetString ("log_buy_coin_data", string.Empty);
 		// An absent key gives an empty array.
 		if (logData != null && !logData.Equals (string.Empty)) {
-			JSONNode json = JSON.Parse (logData);
-			arrData = json.AsArray;
-
-			return arrData;
+			return JSON.Parse (logData).AsArray;
 		}
 
-		return arrData;
+		return new JSONArray ();
 	}
 
 	public static void clearLogBuyCoinData ()

@@ -53,9 +53,9 @@ public class LevelData
 
             songID = name;
 
-            songName = (string)jsonObj ["songName"];
+            songName = jsonObj ["songName"];
 
-            singer = (string)jsonObj ["singer"];
+            singer = jsonObj ["singer"];
 
             numNote = jsonObj ["num_note"].AsInt;
 

@@ -246,8 +246,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 		// The notice row uses its own prefab and gets no song info.
 		if (song.id.Equals("text_notice"))
 		{
-			SongUI textNoticeSong = scroller.GetCellView(textNoticeSongPrefab) as SongUI;
-			return textNoticeSong;
+			return scroller.GetCellView(textNoticeSongPrefab);
 		}
 		SongUI songCellView = scroller.GetCellView(songPrefab) as SongUI;
         int star = GameStatic.getHighScoreStar(song.id);

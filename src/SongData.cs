@@ -15,7 +15,6 @@ public class SongData : ScriptableObject
 	/// </summary>
 	public void AddSong (string name, string singer, string id)
 	{
-		Song song = new Song (id, name, singer, false);
-		listSong.Add (song);
+		listSong.Add (new Song (id, name, singer, false));
 	}
 }
