@@ -180,9 +180,9 @@ public class CubeMovement : MonoBehaviour
             dir = boxBase.direction;
             // Time to cross the smaller of the box size and half of minSize. Example: size 3,
             // minSize 1, speed 5 gives 0.5 / 5 = 0.1 s.
-            float timeOfBlack = Mathf.Min(boxBase.size, gameController.minSize/2) / gameController.boxSpeed;
+            float timeOfBox = Mathf.Min(boxBase.size, gameController.minSize/2) / gameController.boxSpeed;
             isPlayListSound = false;
-            nextTimePlayListSound = timeRunning + timeOfBlack;
+            nextTimePlayListSound = timeRunning + timeOfBox;
             // end reset
             this.lastBoxBase = boxBase;
             this.lastBoxBase.startTime = gameController.currentTimeMusic;

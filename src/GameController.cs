@@ -1044,12 +1044,11 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, the argument is in seconds. Play state is only entered after the overlay
-    /// is hidden.
+    /// Play state is only entered after the overlay is hidden.
     /// </summary>
-    IEnumerator startDisableTimeCountDown(float ms)
+    IEnumerator startDisableTimeCountDown(float seconds)
     {
-        yield return new WaitForSeconds(ms);
+        yield return new WaitForSeconds(seconds);
         startTimeCountDown.gameObject.SetActive(false);
         numRoundText.gameObject.SetActive(false);
         numStar1.SetActive(false);

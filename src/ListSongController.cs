@@ -87,7 +87,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 	/// Data index of the "text_notice" row in listSongs; 9999 means no notice row, so no real index
 	/// matches it and every row keeps the plus-one numbering in GetCellView.
 	/// </summary>
-	private int index = 9999;
+	private int noticeIndex = 9999;
 
 	public int currentTab;
 	public List<Song> listSongs = new List<Song>();
@@ -157,7 +157,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 		listSongs.Clear();
 		// Reset before rebuilding so a notice row from the previous load can't change row sizes or
 		// numbering of the new list.
-		index = 9999;
+		noticeIndex = 9999;
         int firstNotFinish = 0;
 
         //Add list song to list
@@ -183,9 +183,9 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 					bool isSongBeforePlayed = GameStatic.getHighScoreStar(songData.listSong[i-1].id) >= 2;
 					if(!isUnlock && star < 2 && numAds > 0 && !isSongBeforePlayed){
 						count = i;
-						index = i;
-						// Inserted before the song itself, so index points at the notice row and
-						// the song moves down one data index.
+						noticeIndex = i;
+						// Inserted before the song itself, so noticeIndex points at the notice row
+						// and the song moves down one data index.
 						listSongs.Add(new Song("text_notice","","",false));
 					}
 				}
@@ -255,9 +255,9 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 		int numAds = song.unlock? 0 : 3 - GameStatic.ins.getNumberAdsOfSong(song.id);
 		bool isFavorite = GameStatic.ins.isFavoriteSong(song.id);
 		// Displayed number is 1-based before the notice row; at and after it, the notice row's
-		// extra slot already shifts dataIndex by one. E.g. with index 5, data 4 shows "5" and data
-		// 6 shows "6".
-		int offsetIndex = (dataIndex >= index) ? dataIndex : dataIndex + 1;
+		// extra slot already shifts dataIndex by one. E.g. with noticeIndex 5, data 4 shows "5" and
+		// data 6 shows "6".
+		int offsetIndex = (dataIndex >= noticeIndex) ? dataIndex : dataIndex + 1;
 		bool isUnlock = GameStatic.ins.isSongUnlock(song.id);
 		songCellView.SetInfo ((offsetIndex).ToString (), song.songName, song.singer, star, song.id, numAds, isFavorite, isUnlock);
 		return songCellView;
@@ -272,7 +272,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 	{
 		// Notice row is 200 units tall; every song row is 276. Must match the row layout or rows
 		// overlap.
-		return ((index == dataIndex)? 200f : 276f);
+		return ((noticeIndex == dataIndex)? 200f : 276f);
 	}
 	#endregion
 

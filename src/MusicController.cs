@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Walks a level's notes with two cursors: index over listNotes and index2 over listNotesPlay.
+/// Walks a level's notes with two cursors: indexNotes over listNotes and indexNotesPlay over
+/// listNotesPlay.
 /// </summary>
 public class MusicController
 {
@@ -11,15 +12,15 @@ public class MusicController
 
 	public LevelData levelData;
 
-	public int index;
+	public int indexNotes;
 
-	public int index2;
+	public int indexNotesPlay;
 
 	public MusicController (string name, GameController gameController)
 	{
 		this.gameController = gameController;
 		levelData = new LevelData (name);
-		index = 0;
+		indexNotes = 0;
 	}
 
 	public void resetData ()
@@ -30,12 +31,12 @@ public class MusicController
 
 	public void resetListNotes ()
 	{
-		index = 0;
+		indexNotes = 0;
 	}
 
 	public void resetListNotesPlay ()
 	{
-		index2 = 0;
+		indexNotesPlay = 0;
         foreach (ArrayList listNote in levelData.listNotesPlay) {
             foreach (MusicNoteData data in listNote) {
 				data.reset ();
@@ -44,14 +45,14 @@ public class MusicController
 	}
 
 	/// <summary>
-	/// Rewinds index2 so sequences starting at or after time can spawn again. Scans backward from
-	/// the last spawned one; each sequence's first note decides its start time.
+	/// Rewinds indexNotesPlay so sequences starting at or after time can spawn again. Scans
+	/// backward from the last spawned one; each sequence's first note decides its start time.
 	/// </summary>
 	public void resetListNotesPlayAfterTime (float time)
 	{
-		// When every sequence has spawned, index2 equals Count and would be out of range, so start
-		// from the last one.
-		int index = index2 == levelData.listNotesPlay.Count ? index2 - 1 : index2;
+		// When every sequence has spawned, indexNotesPlay equals Count and would be out of range, so
+		// start from the last one.
+		int index = indexNotesPlay == levelData.listNotesPlay.Count ? indexNotesPlay - 1 : indexNotesPlay;
 		for (int i = index; i >= 0; i--) {
 			ArrayList notes = (ArrayList)levelData.listNotesPlay [i];
 			MusicNoteData data = (MusicNoteData)notes [0];
@@ -59,13 +60,13 @@ public class MusicController
 				data.isGenerate = false;
 
 			} else {
-				index2 = i + 1;
+				indexNotesPlay = i + 1;
 				return;
 			}
 		}
 
 		// Every sequence starts at or after time, so replay from the beginning.
-		index2 = 0;
+		indexNotesPlay = 0;
 	}
 
     /// <summary>
@@ -73,13 +74,13 @@ public class MusicController
     /// </summary>
     public Hashtable getNextNotes ()
 	{
-		if (index >= levelData.listNotes.Count) {
-			index = 0;
+		if (indexNotes >= levelData.listNotes.Count) {
+			indexNotes = 0;
 		}
 
         Hashtable data = new Hashtable ();
-        data ["length"] = levelData.listNotes [index];
-		index++;
+        data ["length"] = levelData.listNotes [indexNotes];
+		indexNotes++;
 
 		return data;
 	}
@@ -87,12 +88,12 @@ public class MusicController
 	public float getNextNotesLength ()
 	{
 		// Wraps to the start, so lengths repeat once the list runs out.
-		if (index >= levelData.listNotes.Count) {
-			index = 0;
+		if (indexNotes >= levelData.listNotes.Count) {
+			indexNotes = 0;
 		}
 
-		float length = (float)levelData.listNotes [index];
-		index++;
+		float length = (float)levelData.listNotes [indexNotes];
+		indexNotes++;
 
 		return length;
 	}
@@ -103,12 +104,12 @@ public class MusicController
     /// </summary>
     public ArrayList getNextNotes (float currentTime)
 	{
-		if (index2 < levelData.listNotesPlay.Count) {
-            ArrayList notePlays = (ArrayList)levelData.listNotesPlay [index2];
+		if (indexNotesPlay < levelData.listNotesPlay.Count) {
+            ArrayList notePlays = (ArrayList)levelData.listNotesPlay [indexNotesPlay];
 			MusicNoteData data = (MusicNoteData)notePlays [0];
 			if (!data.isGenerate && currentTime >= data.startTime) {
 				data.isGenerate = true;
-				index2++;
+				indexNotesPlay++;
 
 				return notePlays;
 			}

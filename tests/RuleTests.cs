@@ -58,12 +58,12 @@ public class RuleTests : GameTest
 		MusicController music = new MusicController ("despacito", null);
 		while (music.getNextNotes (10f) != null) {
 		}
-		Assert.Equal (4, music.index2);
+		Assert.Equal (4, music.indexNotesPlay);
 		music.resetListNotesPlayAfterTime (1f);
-		Assert.Equal (2, music.index2);
+		Assert.Equal (2, music.indexNotesPlay);
 		Assert.Equal (67, ((MusicNoteData)music.getNextNotes (1.5f) [0]).id);
 		music.resetListNotesPlayAfterTime (0f);
-		Assert.Equal (0, music.index2);
+		Assert.Equal (0, music.indexNotesPlay);
 		Assert.Equal (music.levelData.listNotes [0], music.getNextNotes () ["length"]);
 	}
 
