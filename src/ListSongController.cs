@@ -165,12 +165,12 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
         {
 		    // Stays -1 until the notice row is inserted, so at most one notice row is ever added
 		    // per load.
-		    int count = -1;
+		    int noticeRow = -1;
 			for (int i = 0; i < songData.listSong.Count; i++)
 		    {
                 Song song = songData.listSong[i];
                 // The first song (i == 0) never gets a notice row in front of it.
-                if(count == -1 && i > 0)
+                if(noticeRow == -1 && i > 0)
                 {
 					int star = GameStatic.getHighScoreStar(song.id);
 					// Three ads unlock a song; e.g. two ads watched gives numAds = 1, and the
@@ -182,7 +182,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate {
 					// stars, still needs ads and whose predecessor isn't at 2 stars yet.
 					bool isSongBeforePlayed = GameStatic.getHighScoreStar(songData.listSong[i-1].id) >= 2;
 					if(!isUnlock && star < 2 && numAds > 0 && !isSongBeforePlayed){
-						count = i;
+						noticeRow = i;
 						noticeIndex = i;
 						// Inserted before the song itself, so noticeIndex points at the notice row
 						// and the song moves down one data index.
